@@ -436,7 +436,7 @@ public class ic_listbox : System.Windows.Forms.Form
                     if (0 == (i = z.compare(ref d,
                                         z.program_o.keyboard_o.key(),
                                         z.program_o.now_o.type1_s[0],
-                                        false, false, true, s)))
+                                        0, 0, 1, s)))
                     {
                         if (0 != check_word(ref s, ")"))
                             return 1;
@@ -455,7 +455,7 @@ public class ic_listbox : System.Windows.Forms.Form
                         if (0 == (i = z.compare(ref d,
                                             z.program_o.keyboard_o.key(),
                                             z.program_o.now_o.type1_s[0],
-                                            true, false, false, s)))
+                                            1, 0, 0, s)))
                             sw_match = true;
                         else if (9 == i)
                             return 1;
@@ -471,7 +471,7 @@ public class ic_listbox : System.Windows.Forms.Form
                 if (0 == (i = z.compare(ref d,
                                     z.program_o.keyboard_o.key(),
                                     z.program_o.now_o.type1_s[0],
-                                    false, true, false, s)))
+                                    0, 1, 0, s)))
                     return 0;
                 else if (9 == i)
                     return 1;
@@ -608,9 +608,9 @@ public class ic_data
         if (0 == z.compare(ref s,
             i_s,
             type1_s[0],
-            false,
-            true,
-            false,
+            0,
+            1,
+            0,
             data_save_s))
             return 0;
         else
@@ -637,7 +637,7 @@ public class ic_data
 
         if (i_z.equal(type1_s, "+", "-"))
         {
-            if (0 != i_z.to_decimal(ref dd, i_s, type1_s[0], true))
+            if (0 != i_z.to_decimal(ref dd, i_s, type1_s[0], 1))
                 return 9;
             data_s = dd.ToString();
             // Extra decimals are cut off, not rounded. With length2 = 2, "12.345" becomes "12.34"
@@ -658,7 +658,7 @@ public class ic_data
         }
         else if ("F" == type1_s)
         {
-            if (0 != i_z.to_double(ref d, i_s, true))
+            if (0 != i_z.to_double(ref d, i_s, 1))
                 return 9;
             data_s = d.ToString();
         }
@@ -672,7 +672,7 @@ public class ic_data
             // is returned.
             if ((data_s = i_z.set_unicode(
                     i_s, // 右じめ項目不可( 職員ID)
-                    true, length1, 0)) != i_s)
+                    1, length1, 0)) != i_s)
             {
                 i_z.err_s = "Length Over[" + name_s + "=" + i_s + "]";
                 return 5;

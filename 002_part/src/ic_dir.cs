@@ -30,7 +30,7 @@ ic_dir
 			this.close();
 			return 1;
 			}
-		file_s			= file_sx[cnt].Substring(dir);
+		file_s			= Path.GetFileName(file_sx[cnt]);
 		last_write_time_s	=z.datetime(
 			Directory.GetLastWriteTime(file_sx[cnt]),0);
 		cnt++;

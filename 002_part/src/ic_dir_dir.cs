@@ -27,7 +27,7 @@ ic_dir_dir
 			this.close();
 			return 1;
 			}
-		dir_s = dir_sx[cnt].Substring(dir);
+		dir_s = Path.GetFileName(dir_sx[cnt]);
 		cnt++;
 		return 0;
 		}

@@ -356,7 +356,8 @@ public class ic_z {
         IV_S = "I" + ic_version.version1;
         server_name_s = System.Environment.MachineName.ToUpper();
         computer_s = server_name_s.Replace('-', '_');
-        os_drive_s = System.Environment.SystemDirectory.Substring(0, 2);
+        // The drive of the I tree: SystemDrive (Windows sets it; a run may point it at a folder), else the system directory's drive.
+        os_drive_s = System.Environment.GetEnvironmentVariable("SystemDrive") ?? (1 < System.Environment.SystemDirectory.Length ? System.Environment.SystemDirectory.Substring(0, 2) : "");
         os_ver_s = System.Environment.OSVersion.ToString();
         int x_int;
         if (-1 == (x_int = System.Environment.CommandLine.IndexOf(' '))) {
