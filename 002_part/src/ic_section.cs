@@ -1514,6 +1514,14 @@ public class ic_section
                              z.program_o.display_msg("" == opt1_s ? z.err_s : opt1_s.Replace('\n',' ').Replace('\r',' '));
                              z.sw_refresh = 1;
                              goto NEXT_PROGRAM;
+                    /* HEAD{html} to the page head, BODY{html} to its body (the first BODY closes the head) */
+                    case "HEAD":
+                    case "BODY":
+                             z.program_o.sw_text = 0;
+                             if (0 != if_sw) goto NEXT_PROGRAM;
+                             if ("BODY" == cmd2_s && 1 == z.sw_cgi) { Console.WriteLine("</head><body>"); z.sw_cgi = 2; }
+                             Console.WriteLine(opt1_s);
+                             goto NEXT_PROGRAM;
                     /* --------------------------- 32--------------------------*/
                     /* NOP{}                                                  */
                     /* --------------------------- 32--------------------------*/

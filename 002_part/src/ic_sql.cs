@@ -33,6 +33,7 @@ public class ic_sql
 
   public int sql_dbo_zzzz(string i_sql_s) {return not_yet();}
   public int sql_dbo_zzzz(ArrayList o_a, string i_sql_s) {return not_yet();}
+  public int sql_dbo_zzzz(string i_sql_s, params string[] i_value_sx) {return not_yet();}
   public int sql_dbo_zzzz_real_test(string i_sql_s) {return not_yet();}
   public int sql_usr(string i_sql_s, string i_usr_s) {return not_yet();}
   public int sql_usr(ArrayList o_a, string i_sql_s, string i_usr_s) {return not_yet();}

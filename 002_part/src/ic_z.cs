@@ -185,6 +185,12 @@ public class ic_z {
     public string exe_path_s = "";
     public string password_s = "";
     public string job_name_s = "";
+    public string jobg_begin_time_s = "";
+    public string jobg_job_s = "";
+    public string jobg_begin_job_s = "";
+    public string jobg_begin_menu_s = "";
+    public string begin_time_s = "";
+    public string end_time_s = "";
     public string title_s = "";
     public string os_drive_s;
     public string os_ver_s;
@@ -324,16 +330,15 @@ public class ic_z {
     string log_add_s = "OT";
     public ic_listbox listbox_o;
     StringFormat sf_o;
-    public ic_z() {
-        set();
+    public ic_z(ic_sc i_sc_o, ic_form i_form_o) : this() {
+        sc_o = i_sc_o;
+        form_o = i_form_o;
     }
-    public ic_z(ic_sc i_sc_o, ic_form i_form_o) {
+    public ic_z() {
         set();
         window_write_o = new ic_write(this);
         form_x_desktop = X_MAX;
         form_y_desktop = Y_MAX;
-        sc_o = i_sc_o;
-        form_o = i_form_o;
         font_o = new Font(font_org_s, font_org_i);
         font_s = font_org_s;
         brush_ox = new Brush[11];
@@ -1473,6 +1478,50 @@ public class ic_z {
         }
     }
 //ic_z.use_job
+//ic_z.update_time: run status of the scheduled job group (RUN, blank when done, ERROR with the message)
+    public int update_time(string i_status_s, string i_msg_s) {
+        string err_save_s = err_s;
+        string table_s = sql_o.m_real_dbo_zzzz() + "_I_TIME_TABLE";
+        string where_s = " WHERE ZZZZ_HH=@p0 AND ZZZZ_MM=@p1 AND ZZZZ_JOB=@p2 AND ZZZZ_REAL_TEST=@p3";
+        string[] value_sx = {space(hh_s), space(mm_s), space(jobg_job_s.ToUpper()), test_s, space(person_s), space(computer_s), space(job_s),
+                             space(i_status_s), jobg_begin_time_s, space("ERROR" == i_status_s ? end_time_s : "" == i_status_s ? datetime(DateTime.Now, 0) : ""),
+                             space(i_msg_s.Replace('\r', ' ').Replace('\n', ' '))};
+        int x_i = sql_o.sql_dbo_zzzz("INSERT INTO " + table_s + "(" + z_insert_name() + ",ZZZZ_HH,ZZZZ_MM,ZZZZ_JOB,ZZZZ_REAL_TEST)"
+          + " SELECT " + db_o.date_value_s + ",@p4,@p5,@p6,@p0,@p1,@p2,@p3 WHERE NOT EXISTS(SELECT ZZZZ_JOB FROM " + table_s + where_s + ")", value_sx);
+        if (0 == x_i) x_i = sql_o.sql_dbo_zzzz("UPDATE " + table_s + " SET ZZZZ_STATUS=@p7,ZZZZ_RUN_JOB=@p6,ZZZZ_BEGIN_TIME=@p8,ZZZZ_END_TIME=@p9,ZZZZ_MESSAGE=@p10,"
+          + "Z_CHANGE=" + db_o.date_value_s + ",Z_CHANGE_PERSON=@p4,Z_LAST_COMPUTER=@p5,Z_LAST_JOB=@p6" + where_s, value_sx);
+        err_s = err_save_s;
+        return x_i;
+    }
+//ic_z.insert_time_log: START and STOP rows of each step (a START without STOP: the step failed)
+    public int insert_time_log(string i_begin_s, string i_job_s, string i_kind_s, string i_name_s) {
+        string err_save_s = err_s;
+        int x_i = sql_o.sql_dbo_zzzz("INSERT INTO " + sql_o.m_real_dbo_zzzz() + "_I_TIME_LOG_TABLE(" + z_insert_name()
+          + ",ZZZZ_SERVER,ZZZZ_SYSTEM,ZZZZ_REAL_TEST,ZZZZ_HHMM,ZZZZ_GROUP_JOB,ZZZZ_JOB,ZZZZ_KIND,ZZZZ_MENU,ZZZZ_BEGIN_TIME) VALUES("
+          + db_o.date_value_s + ",@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11)",
+          space(person_s), space(computer_s), space(job_s), space(server_name_s), space(system_s), test_s, space(hh_s + mm_s),
+          space(jobg_job_s.ToUpper()), space(i_job_s), i_kind_s, space(i_name_s), space(i_begin_s));
+        err_s = err_save_s;
+        return x_i;
+    }
+//ic_z.time_send: BEGIN, END and ERROR notices of the job group, to the server service
+    public int time_send(string i_begin_s, string i_job_s, string i_kind_s, string i_text_s) {
+        string err_save_s = err_s;
+        int x_i = socket_o.client("TIME_SEND", lang_system_s, test_s, system_s, i_job_s, i_kind_s, i_begin_s + " " + i_text_s, server_name_s, "", this);
+        err_s = err_save_s;
+        return x_i;
+    }
+//ic_z.cgi_abort: the page shows the message when cgi_end closes it
+    public void cgi_abort(string i_msg_s) {
+        err_s = i_msg_s;
+    }
+//ic_z.cgi_end: closes the page that ic_cgi.begin opened (nothing in batch mode)
+    public void cgi_end() {
+        if (0 == sw_cgi) return;
+        if (1 == sw_cgi) Console.WriteLine("</head><body>");
+        if ("" != err_s) Console.WriteLine("<p class=\"red\">" + System.Net.WebUtility.HtmlEncode(err_s + " " + err2_s) + "</p>");
+        Console.WriteLine("</body></html>");
+    }
     public int use_job(int i_sw) {
         string where_s;
         string sql_use_tbl_s = sql_o.m_real_dbo_zzzz() + "_I_USE_TABLE";
