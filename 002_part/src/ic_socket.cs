@@ -99,8 +99,8 @@ public class ic_socket
     }
 
   // A request to I5SRVC on the server: SERVER_PUT sends the file send2 (from local_path) into the folder
-  // send1, SERVER_GET brings send1\send2 back into local_path, SERVER_BAT runs the batch send2 with the
-  // station send1, NOTICE leaves send1 and send2 in the server's notice log. The request is the strings
+  // send1, SERVER_GET brings send1\send2 back into local_path, SERVER_BAT runs the batch line send2 there
+  // (send1 names the station), NOTICE leaves send1 and send2 in the server's notice log. The request is the strings
   // cmd, lang_system, real_test, system, job, send1, send2 and the file's bytes; the answer is the return
   // code, the message and the file's bytes.
   public int client(string i_cmd_s, string i_lang_system_s, string i_real_test_s, string i_system_s, string i_job_s,
