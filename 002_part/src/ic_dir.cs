@@ -49,7 +49,7 @@ ic_dir
 		dir = i_dir_s.Length;
 		try
 			{
-			file_sx=Directory.GetFiles(i_dir_s, "*");
+			file_sx=Directory.GetFiles(Path.GetFullPath(i_dir_s), "*");
 			}
 		catch(Exception e_o)
 			{

@@ -44,7 +44,7 @@ ic_dir_dir
 		dir = i_dir_s.Length;
 		try
 			{
-			dir_sx=Directory.GetDirectories(i_dir_s, "*");
+			dir_sx=Directory.GetDirectories(Path.GetFullPath(i_dir_s), "*");
 			}
 		catch(Exception e_o)
 			{

@@ -94,7 +94,7 @@ public class ic_sc : ScrollableControl
                 // the dot is at 7, index 4 is '_', so the language is "EN".
                 if (2 < i && '_' == i_arg_sx[0][i-3])
                     z.lang_s = i_arg_sx[0].Substring(i-2,2).ToUpper();
-                if (i_arg_sx[0].ToUpper().StartsWith("TRACE_"))
+                if (System.IO.Path.GetFileName(i_arg_sx[0]).ToUpper().StartsWith("TRACE_"))
                     z.sw_trace_s = "1";
               }
           }

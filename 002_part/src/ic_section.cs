@@ -1497,7 +1497,7 @@ public class ic_section
                              if (0 != if_sw) goto NEXT_PROGRAM;
                              try
                              {
-                                 System.IO.Directory.CreateDirectory(opt1_s);
+                                 System.IO.Directory.CreateDirectory(System.IO.Path.GetFullPath(opt1_s));
                              }
                              catch (Exception e)
                              {

@@ -396,7 +396,7 @@ public class ic_z {
     }
     public int change_dir(string i_s) {
         try {
-            Directory.SetCurrentDirectory(i_s);
+            Directory.SetCurrentDirectory(Path.GetFullPath(i_s));
         } catch {
             err_s = "CHANGE_DIR{" + i_s + "}";
             return 5;
