@@ -68,6 +68,7 @@ public class client : IDisposable
             { FieldInfo t = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
               dialog_a.Add(null == t ? f.Text : (string)t.GetValue(f));
               f.DialogResult = DialogResult.OK;
+              return;
             }
     }
 
