@@ -1590,7 +1590,7 @@ public class ic_section
                              if ("REAL" == z.test_s && "REAL" == z.real_test_s)
                              {
                                  z.real_test_s = "TEST";
-                                 if (0 != z.edit(ref opt1_s,z.program_o.text_sx[1])) goto COMMAND_ERR;
+                                 if (0 != z.edit(ref opt1_s,z.program_o.opt_org_sx[1])) goto COMMAND_ERR;
                                  ret = z.sql_o.sql_usr(opt1_s,usr_s);
                                  z.real_test_s = "REAL";
                              }
