@@ -63,7 +63,7 @@ public class client : IDisposable
 
   // An error dialog is answered OK, and its text kept.
   void dialog(object i_o, EventArgs i_e)
-    { foreach (Form f in Application.OpenForms)
+    { foreach (Form f in new ArrayList(Application.OpenForms))
           if ("MessageBoxForm" == f.GetType().Name && DialogResult.None == f.DialogResult)
             { FieldInfo t = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
               dialog_a.Add(null == t ? f.Text : (string)t.GetValue(f));
