@@ -115,3 +115,29 @@ RESET ROLE;
 CREATE TABLE :"zt".ZZZZ_I_FIX_TABLE (LIKE :"zr".ZZZZ_I_FIX_TABLE INCLUDING ALL);
 INSERT INTO :"zt".ZZZZ_I_FIX_TABLE SELECT * FROM :"zr".ZZZZ_I_FIX_TABLE;
 ALTER TABLE :"zt".ZZZZ_I_FIX_TABLE OWNER TO :"g_test";
+
+-- seed: the menu of the framework's own jobs (EN, JA) and the program of ZZZZ010121, the password
+-- change that the log-in starts at the fifth wrong password or when the password has expired
+INSERT INTO :"zr".ZZZZ_I_MENU_TABLE (ZZZZ_LANG, ZZZZ_MENU0, ZZZZ_MENU1, ZZZZ_MENU2, ZZZZ_MENU3, ZZZZ_SECURITY, ZZZZ_MENU) VALUES
+  ('EN', 'ZZZZ', '00', '00', '00', 'X', 'Menu'), ('EN', 'ZZZZ', '01', '00', '00', 'X', 'System'),
+  ('EN', 'ZZZZ', '01', '01', '00', 'X', 'Persons'), ('EN', 'ZZZZ', '01', '01', '21', 'X', 'Change password'),
+  ('JA', 'ZZZZ', '00', '00', '00', 'X', 'メニュー'), ('JA', 'ZZZZ', '01', '00', '00', 'X', 'システム'),
+  ('JA', 'ZZZZ', '01', '01', '00', 'X', '利用者'), ('JA', 'ZZZZ', '01', '01', '21', 'X', 'パスワード変更');
+INSERT INTO :"zr".ZZZZ_I_PROGRAM_TABLE (ZZZZ_JOB, ZZZZ_SEQ, ZZZZ_PROGRAM) VALUES
+  ('ZZZZ010121', 1, $$PROGRAM=NOT$$),
+  ('ZZZZ010121', 2, $$=SET{PERSON=_PERSON};$$),
+  ('ZZZZ010121', 3, $$WORK=X_SAVED{16}$$),
+  ('ZZZZ010121', 4, $$FORM0=Person              @@@@@@@@$$),
+  ('ZZZZ010121', 5, $$FORM0=Current password    @@@@@@@@@@@@@@@@$$),
+  ('ZZZZ010121', 6, $$FORM0=New password        @@@@@@@@@@@@@@@@$$),
+  ('ZZZZ010121', 7, $$FORM0=New password again  @@@@@@@@@@@@@@@@$$),
+  ('ZZZZ010121', 8, $$DATA=PERSON{8}{}{}{Person}$$),
+  ('ZZZZ010121', 9, $$DATA=OLD{16,0,S,*}{}{}{Current password}$$),
+  ('ZZZZ010121', 10, $$DATA=NEW{16,0,S,*}{}{}{New password}$$),
+  ('ZZZZ010121', 11, $$=IF{NEW=''}ERROR{A new password is needed};$$),
+  ('ZZZZ010121', 12, $$DATA=NEW2{16,0,S,*}{}{}{New password again}$$),
+  ('ZZZZ010121', 13, $$=IF{NEW2<>NEW}ERROR{The new passwords differ};$$),
+  ('ZZZZ010121', 14, $$=SQL_SET{X_SAVED}{SELECT ZZZZ_PASSWORD FROM ?_M?_I_SECURITY_TABLE WHERE ZZZZ_PERSON='?PERSON?' AND Z_CANCEL IS NULL}ERROR{?PERSON? NOT FOUND};$$),
+  ('ZZZZ010121', 15, $$=SET{_PASSWORD=PERSON+OLD};IF{_PASSWORD<>X_SAVED}ERROR{Wrong password};$$),
+  ('ZZZZ010121', 16, $$=SET{_PASSWORD=PERSON+NEW};SQL{UPDATE ?_M?_I_SECURITY_TABLE SET ZZZZ_PASSWORD='?_PASSWORD?',ZZZZ_ERROR_COUNT=0,ZZZZ_PASSWORD_LIMIT_DATE=' ' WHERE ZZZZ_PERSON='?PERSON?'};$$),
+  ('ZZZZ010121', 17, $$=EXIT{_END};$$);
