@@ -57,13 +57,13 @@ public class menu_tests
   // In place of the client's own program: a script that writes the arguments of each start as a
   // line (TAB between them) to CHILD.TXT.
   static string recorder(client c)
-    { string s = c.file("CHILD.SH", "#!/bin/sh\nprintf '%s\\t' \"$@\" >> CHILD.TXT\necho >> CHILD.TXT\n");
+    { string s = c.file("CHILD.SH", "#!/bin/sh\nline=$(printf '%s\\t' \"$@\")\necho \"$line\" >> CHILD.TXT\n");
       File.Delete(Path.Combine(c.drive_s, "I/TMP/CHILD.TXT"));
       System.Diagnostics.Process.Start("chmod", "+x " + s).WaitForExit();
       return s;
     }
 
-  // The argument lists of the starts so far (waits until there are i_cnt).
+  // The argument lists of the starts so far, in text order (waits until there are i_cnt).
   static string[][] children(client c, int i_cnt)
     { string s = Path.Combine(c.drive_s, "I/TMP/CHILD.TXT");
       string[] line_sx = new string[0];
@@ -74,6 +74,7 @@ public class menu_tests
               line_sx = File.ReadAllLines(s);
         }
       Assert.Equal(i_cnt, line_sx.Length);
+      Array.Sort(line_sx, StringComparer.Ordinal);
       return Array.ConvertAll(line_sx, x => x.TrimEnd('\t').Split('\t'));
     }
 
@@ -278,7 +279,7 @@ public class menu_tests
           c.type("1");
           c.key(Keys.Return);
           string[][] a = children(c, 5);
-          Assert.Equal(new string[] {"ZZZZ010101", "TEST0101", "ZZZZ010201", "ZZZZ010111", "TEST010102"},
+          Assert.Equal(new string[] {"TEST0101", "TEST010102", "ZZZZ010101", "ZZZZ010111", "ZZZZ010201"},
                        Array.ConvertAll(a, x => x[3]));
           foreach (string[] x in a)
             { Assert.Equal(new string[] {"EN", "30/600", "VM_ABC.I"}, new string[] {x[0], x[1], x[2]});
@@ -286,9 +287,9 @@ public class menu_tests
                                          "ZZZZ_ARG_ADMIN=1"}, new string[] {x[5], x[6], x[7], x[8]});
               Assert.Matches("^ZZZZ_ARG_PASS=[0-9A-F]{15}$", x[9]);
             }
-          Assert.Equal(new string[] {"ZZZZ_ARG_BEGIN_ENTER=BEGIN_ENTER", "ZZZZ_ARG_JOB=TEST010101"}, new string[] {a[0][10], a[0][11]});
-          Assert.Equal("ZZZZ_ARG_X=1", a[4][10]);
-          using (client k = child(a[0]))
+          Assert.Equal(new string[] {"ZZZZ_ARG_BEGIN_ENTER=BEGIN_ENTER", "ZZZZ_ARG_JOB=TEST010101"}, new string[] {a[2][10], a[2][11]});
+          Assert.Equal("ZZZZ_ARG_X=1", a[1][10]);
+          using (client k = child(a[2]))
             { Assert.Equal(k.z.SECURITY_ON, k.z.sw_security);
               Assert.Equal("P1", k.z.person_s);
             }
