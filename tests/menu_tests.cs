@@ -15,6 +15,8 @@ public class menu_tests
   const string SETUP_S = "S1";
   const string M_S = "I_ABC_REAL_MAST_ZZZZ.ZZZZ_I_";
 
+  // The client in menu mode (a code ending in 00) or job mode, started the way on_load goes on after
+  // a read option file; children it starts are recorded, not run.
   static client behind(string i_job_s)
     { client c = new client(new string[] {"EN", "30/600", "START.TXT"},
                             x => x.file("START.TXT", "PROGRAM=NOT\nDATA=D{1}{}{}{}D\n"));
@@ -58,7 +60,6 @@ public class menu_tests
   // line (TAB between them) to CHILD.TXT.
   static string recorder(client c)
     { string s = c.file("CHILD.SH", "#!/bin/sh\nline=$(printf '%s\\t' \"$@\")\necho \"$line\" >> CHILD.TXT\n");
-      File.Delete(Path.Combine(c.drive_s, "I/TMP/CHILD.TXT"));
       System.Diagnostics.Process.Start("chmod", "+x " + s).WaitForExit();
       return s;
     }
