@@ -1507,7 +1507,7 @@ public class ic_z {
 //ic_z.time_send: BEGIN, END and ERROR notices of the job group, to the server service
     public int time_send(string i_begin_s, string i_job_s, string i_kind_s, string i_text_s) {
         string err_save_s = err_s;
-        int x_i = socket_o.client("NOTICE", lang_system_s, real_test_s, system_s, i_job_s, i_kind_s, (i_begin_s + " " + i_text_s).Trim(), server_name_s, path_s, this);
+        int x_i = socket_o.client("NOTICE", lang_system_s, test_s, system_s, i_job_s, i_kind_s, (i_begin_s + " " + i_text_s).Trim(), server_name_s, path_s, this);
         err_s = err_save_s;
         return x_i;
     }
