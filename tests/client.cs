@@ -30,6 +30,18 @@ public class client : IDisposable
       return drive_s;
     }
 
+  // The I5SRVC stand-in, started on an I tree; it has answered once it prints its first line.
+  public static System.Diagnostics.Process service(string i_drive_s)
+    { System.Diagnostics.ProcessStartInfo info_o = new System.Diagnostics.ProcessStartInfo("mono",
+          Path.Combine(Path.GetDirectoryName(typeof(client).Assembly.Location), "I5SRVC.exe"));
+      info_o.UseShellExecute = false;
+      info_o.RedirectStandardOutput = true;
+      info_o.EnvironmentVariables["SystemDrive"] = i_drive_s;
+      System.Diagnostics.Process p = System.Diagnostics.Process.Start(info_o);
+      p.StandardOutput.ReadLine();
+      return p;
+    }
+
   // Writes a program file into the tree's TMP folder and returns its path.
   public string file(string i_name_s, string i_text_s)
     { string s = Path.Combine(drive_s, "I/TMP", i_name_s);

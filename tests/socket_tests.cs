@@ -72,7 +72,7 @@ public class socket_tests
           + "=SET{RESULT='GET NG'};\n=ERASE_FILE{?FNAME?};\n=SERVER_GET{TMP}{?FNAME?}JUMP{E};\n"
           + "=SET{RESULT='BAT NG'};\n=SERVER_BAT{ST1}{STAMP.BAT ?FNAME? X2}JUMP{E};\n"
           + "=SET{RESULT='OK'};\n=E:NOP{};\nDATA={O}RESULT{20,0,S}{}{}{}Result\n"))
-      using (Process p = service(c.drive_s))
+      using (Process p = client.service(c.drive_s))
         { job(c);
           byte[] data_bx = System.Text.Encoding.UTF8.GetBytes("line 1\r\nzeile 2 \u65e5\u672c\n");
           File.WriteAllBytes(Path.Combine(c.drive_s, "I/TMP/DATA.TXT"), data_bx);
@@ -89,17 +89,6 @@ public class socket_tests
           string tmp_s = Path.Combine(c.drive_s, "I/TMP/SYS.I/TEST");
           Assert.Equal(tmp_s + " EN TEST SYS ABCD010101 DATA.TXT X2\n", File.ReadAllText(Path.Combine(tmp_s, "STAMP.TXT")));
         }
-    }
-
-  static Process service(string i_drive_s)
-    { ProcessStartInfo info_o = new ProcessStartInfo("mono",
-          Path.Combine(Path.GetDirectoryName(typeof(socket_tests).Assembly.Location), "I5SRVC.exe"));
-      info_o.UseShellExecute = false;
-      info_o.RedirectStandardOutput = true;
-      info_o.EnvironmentVariables["SystemDrive"] = i_drive_s;
-      Process p = Process.Start(info_o);
-      p.StandardOutput.ReadLine();
-      return p;
     }
 
   // Job 3: COMMAND runs its line with this machine's shell through the cmd stand-in.

@@ -111,17 +111,6 @@ public class time_tests
 
   static ArrayList rows(string i_sql_s) {return db.real(i_sql_s);}
 
-  // The I5SRVC stand-in on this I tree, for the notices.
-  Process service()
-    { ProcessStartInfo info_o = new ProcessStartInfo("mono", Path.Combine(Path.GetDirectoryName(typeof(time_tests).Assembly.Location), "I5SRVC.exe"));
-      info_o.UseShellExecute = false;
-      info_o.RedirectStandardOutput = true;
-      info_o.EnvironmentVariables["SystemDrive"] = drive_s;
-      Process p = Process.Start(info_o);
-      p.StandardOutput.ReadLine();
-      return p;
-    }
-
   string[] notices()
     {return File.ReadAllLines(Path.Combine(drive_s, "I/FILE/SHARE/MESSAGE/NOTICE_ABC.TXT"));}
 
@@ -137,7 +126,7 @@ public class time_tests
       job("ABCD500002", "INSERT", "=SQL{INSERT INTO ?_M?_TIME_DEMO(ZZZZ_JOB,ZZZZ_TEXT) SELECT '?_JOB?',ZZZZ_STATUS||ZZZZ_RUN_JOB"
           + " FROM I_ABC_REAL_MAST_ZZZZ.ZZZZ_I_TIME_TABLE WHERE ZZZZ_JOB='ABCD5000'};");
       string tmp_s = Path.Combine(drive_s, "I/TMP/ABC.I/TEST");
-      Process p = service();
+      Process p = client.service(drive_s);
       try
         { main("ja", "30", "600", "test", "abc", "-", "09", "30", "abcd5000", "all", "-");
           rest();
@@ -171,7 +160,7 @@ public class time_tests
   public void batch_errors()
     { db.real("DELETE FROM I_ABC_REAL_MAST_ZZZZ.ZZZZ_I_TIME_TABLE", "DELETE FROM I_ABC_REAL_MAST_ZZZZ.ZZZZ_I_TIME_LOG_TABLE");
       job("ABCD510001", "FAIL", "=SQL{INSERT INTO ?_M?_TIME_NONE(ZZZZ_JOB) VALUES('?_JOB?')};");
-      Process p = service();
+      Process p = client.service(drive_s);
       try
         { main("ja", "30", "600", "test", "abc", "-", "10", "00", "abcd510001", "one", "-");
           rest();
