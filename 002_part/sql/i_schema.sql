@@ -1,10 +1,12 @@
 -- The database of one system for PostgreSQL (psql script):
---   psql -h HOST -p PORT -U postgres -v sys=ABC -v perms=ABCD,EFGH -v pwd_real=... -v pwd_test=... -f i_schema.sql
+--   psql -h HOST -p PORT -U postgres -v sys=ABC -v perms=ABCD,EFGH -v pwd_real=... -v pwd_test=... -v pwd_link=... -f i_schema.sql
 -- sys: the system (z.system_s); perms: permissions besides ZZZZ (may be left out); pwd_real and
--- pwd_test: the database passwords of the sides (the option file's, in clear; may be left out).
+-- pwd_test, pwd_link: the database passwords of the option file, in clear (may be left out).
 -- Makes the database i_<sys>; per side (real, test) the owner role i_<sys>_<side> and the login
--- roles i_<sys>_<side>_inp, _out, _dbo, which act as the owner role; per side and permission the
--- schemas i_<sys>_<side>_mast_<perm> and i_<sys>_<side>_work_<perm>; the framework's own tables.
+-- roles i_<sys>_<side>_inp, _out, _dbo, which act as the owner role; the login role i_<sys>_link
+-- (GRANT ...{LINK}); per side and permission the schemas i_<sys>_<side>_mast_<perm> and
+-- i_<sys>_<side>_work_<perm>, and in the side's ZZZZ master schema the views of their tables and
+-- columns (CONTROL=1_TABLE); the framework's own tables.
 \set ON_ERROR_STOP on
 \if :{?perms}
 \else
@@ -18,12 +20,16 @@
 \else
 \set pwd_test ''
 \endif
+\if :{?pwd_link}
+\else
+\set pwd_link ''
+\endif
 SELECT lower('i_' || :'sys') AS db, lower('i_' || :'sys' || '_real') AS g_real, lower('i_' || :'sys' || '_test') AS g_test,
        lower('i_' || :'sys' || '_real_mast_zzzz') AS zr, lower('i_' || :'sys' || '_test_mast_zzzz') AS zt \gset
 CREATE DATABASE :"db";
 \c :"db"
 SELECT set_config('i.sys', lower(:'sys'), false), set_config('i.perms', lower(:'perms'), false),
-       set_config('i.pwd_real', :'pwd_real', false), set_config('i.pwd_test', :'pwd_test', false) \gset x_
+       set_config('i.pwd_real', :'pwd_real', false), set_config('i.pwd_test', :'pwd_test', false), set_config('i.pwd_link', :'pwd_link', false) \gset x_
 DO $$
 DECLARE
   s    text := current_setting('i.sys');
@@ -31,7 +37,9 @@ DECLARE
   kind text;
   perm text;
   mw   text;
+  zs   text;
 BEGIN
+  EXECUTE format('CREATE ROLE %I LOGIN PASSWORD %L', 'i_' || s || '_link', nullif(current_setting('i.pwd_link'), ''));
   FOREACH side IN ARRAY ARRAY['real', 'test'] LOOP
     EXECUTE format('CREATE ROLE %I NOLOGIN', 'i_' || s || '_' || side);
     FOREACH kind IN ARRAY ARRAY['inp', 'out', 'dbo'] LOOP
@@ -39,11 +47,21 @@ BEGIN
                      nullif(current_setting('i.pwd_' || side), ''), 'i_' || s || '_' || side);
       EXECUTE format('ALTER ROLE %I SET role = %L', 'i_' || s || '_' || side || '_' || kind, 'i_' || s || '_' || side);
     END LOOP;
+    zs := 'i_' || s || '_' || side || '_mast_zzzz';
     FOREACH perm IN ARRAY array_remove(string_to_array('zzzz,' || current_setting('i.perms'), ','), '') LOOP
+      perm := trim(perm);
       FOREACH mw IN ARRAY ARRAY['mast', 'work'] LOOP
-        EXECUTE format('CREATE SCHEMA %I AUTHORIZATION %I', 'i_' || s || '_' || side || '_' || mw || '_' || trim(perm),
+        EXECUTE format('CREATE SCHEMA %I AUTHORIZATION %I', 'i_' || s || '_' || side || '_' || mw || '_' || perm,
                        'i_' || s || '_' || side);
       END LOOP;
+      EXECUTE format('CREATE VIEW %I.%I AS SELECT UPPER(TABLE_NAME) AS ZZZZ_NAME, CASE TABLE_TYPE WHEN ''BASE TABLE'' THEN'
+                     ' ''TABLE'' ELSE ''VIEW'' END AS ZZZZ_KIND FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA=%L',
+                     zs, 'zzzz_sys_mast_' || perm || '_object_view', 'i_' || s || '_' || side || '_mast_' || perm);
+      EXECUTE format('CREATE VIEW %I.%I AS SELECT UPPER(TABLE_NAME) AS ZZZZ_NAME, UPPER(COLUMN_NAME) AS ZZZZ_DATA_NAME'
+                     ' FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA=%L',
+                     zs, 'zzzz_sys_mast_' || perm || '_column_view', 'i_' || s || '_' || side || '_mast_' || perm);
+      EXECUTE format('ALTER VIEW %I.%I OWNER TO %I', zs, 'zzzz_sys_mast_' || perm || '_object_view', 'i_' || s || '_' || side);
+      EXECUTE format('ALTER VIEW %I.%I OWNER TO %I', zs, 'zzzz_sys_mast_' || perm || '_column_view', 'i_' || s || '_' || side);
     END LOOP;
   END LOOP;
 END
@@ -93,16 +111,20 @@ CREATE TABLE :"zr".ZZZZ_I_SECURITY_G_TABLE (
 CREATE TABLE :"zr".ZZZZ_I_SECURITY_G_JOB_TABLE (
   ZZZZ_GROUP CHAR(8) NOT NULL, ZZZZ_JOB CHAR(10) NOT NULL, :z,
   PRIMARY KEY (ZZZZ_GROUP, ZZZZ_JOB));
--- keep values (!NAME) per computer
+-- keep values (!NAME) per computer, written on the DBO login of either side
 CREATE TABLE :"zr".ZZZZ_KEEP_TABLE (
   ZZZZ_COMPUTER CHAR(15) NOT NULL, ZZZZ_NAME VARCHAR(40) NOT NULL, ZZZZ_KEEP VARCHAR(4000) DEFAULT ' ' NOT NULL, :z,
   PRIMARY KEY (ZZZZ_COMPUTER, ZZZZ_NAME));
--- data dictionary: checks of a column (data name) wherever it appears (&ALIAS.CHECK&NAME, CHECK61..66)
+GRANT USAGE ON SCHEMA :"zr" TO :"g_test";
+GRANT SELECT, INSERT, UPDATE ON :"zr".ZZZZ_KEEP_TABLE TO :"g_test";
+-- data dictionaries (' ' and those DICTIONARY= names): the checks of a column (data name) wherever
+-- it appears (&ALIAS.CHECK&NAME, CHECK61..66)
 CREATE TABLE :"zr".ZZZZ_I_DICTIONARY_TABLE (
-  ZZZZ_DATA_NAME VARCHAR(128) NOT NULL PRIMARY KEY, ZZZZ_CHECK VARCHAR(10) DEFAULT ' ' NOT NULL,
+  ZZZZ_DICTIONARY CHAR(10) DEFAULT ' ' NOT NULL, ZZZZ_DATA_NAME VARCHAR(128) NOT NULL, ZZZZ_CHECK VARCHAR(10) DEFAULT ' ' NOT NULL,
   ZZZZ_CHECK61 VARCHAR(400) DEFAULT ' ' NOT NULL, ZZZZ_CHECK62 VARCHAR(400) DEFAULT ' ' NOT NULL,
   ZZZZ_CHECK63 VARCHAR(400) DEFAULT ' ' NOT NULL, ZZZZ_CHECK64 VARCHAR(400) DEFAULT ' ' NOT NULL,
-  ZZZZ_CHECK65 VARCHAR(400) DEFAULT ' ' NOT NULL, ZZZZ_CHECK66 VARCHAR(400) DEFAULT ' ' NOT NULL, :z);
+  ZZZZ_CHECK65 VARCHAR(400) DEFAULT ' ' NOT NULL, ZZZZ_CHECK66 VARCHAR(400) DEFAULT ' ' NOT NULL, :z,
+  PRIMARY KEY (ZZZZ_DICTIONARY, ZZZZ_DATA_NAME));
 -- @ fixed values (ZZZZ_MARK '@') and % switches ('%', data + or -) of the side
 CREATE TABLE :"zr".ZZZZ_I_FIX_TABLE (
   ZZZZ_MARK CHAR(1) NOT NULL, ZZZZ_NAME VARCHAR(80) NOT NULL, ZZZZ_DATA VARCHAR(4000) DEFAULT ' ' NOT NULL,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.RegularExpressions;
 using Npgsql;
 
 // database layer: PostgreSQL through Npgsql. One database i_<system>; names are schema.table.
@@ -19,6 +20,7 @@ public class ic_sql
   Hashtable transaction_h = new Hashtable();   // connection -> its open transaction
   NpgsqlConnection same_o = null;              // connection of the last BEGIN TRANSACTION
   int cancel = -1;                             // column of Z_CANCEL in the last result
+  int datetime_sw = 0;                         // z.datetime's layout of date-times: 1 in files
 
   public ic_sql(ic_z i_z)
     {z = i_z;}
@@ -46,8 +48,8 @@ public class ic_sql
     }
 
   // The connection of a login kind (INP, OUT, DBO, LOGIN; "" is z.inp_out_s) and side (REAL,
-  // TEST). LOGIN is the person's login; the others are the role i_<system>_<side>_<kind> with the
-  // side's password.
+  // TEST). LOGIN is the person's login (in lower case, as PostgreSQL folds names); the others are
+  // the role i_<system>_<side>_<kind> with the side's password.
   int connect(ref NpgsqlConnection o_o, string i_usr_s, string i_real_test_s)
     { string user_s, password_s, key_s;
       int    port = 5432;
@@ -59,7 +61,7 @@ public class ic_sql
         }
       if ("" == i_usr_s) i_usr_s = z.inp_out_s;
       if ("LOGIN" == i_usr_s)
-        { user_s     = z.program_o.login_id_s;
+        { user_s     = z.program_o.login_id_s.ToLower();
           password_s = z.program_o.login_password_s;
         }
       else
@@ -151,7 +153,7 @@ public class ic_sql
                     { for (i = 0; r.FieldCount > i; i++)
                         { v = r.GetValue(i);
                           if (v is DBNull)               v = "";
-                          else if (v is DateTime)        v = z.datetime((DateTime)v, 0);
+                          else if (v is DateTime)        v = z.datetime((DateTime)v, datetime_sw);
                           else if ("bpchar" == r.GetPostgresType(i).InternalName) v = ((string)v).TrimEnd(' ');
                           else                           v = v.ToString();
                           if (null != o_a)                 o_a.Add(v);
@@ -191,7 +193,9 @@ public class ic_sql
   public int sql_dbo_zzzz(string i_sql_s, params string[] i_value_sx)
     {return run(null, "DBO", "REAL", i_sql_s, i_value_sx);}
 
-  public int sql_dbo_zzzz_real_test(string i_sql_s) {return not_yet();}
+  // keep values (!NAME) on the DBO login of the command's side
+  public int sql_dbo_zzzz_real_test(string i_sql_s)
+    {return run(null, "DBO", z.real_test_s, i_sql_s, null);}
 
   // the script's login kind, the command's side
   public int sql_usr(string i_sql_s, string i_usr_s)
@@ -242,19 +246,50 @@ public class ic_sql
       return 0;
     }
 
-  // &ALIAS.TABLE, and for each column of the table that the dictionary knows
-  // &ALIAS.CHECK&COLUMN and &ALIAS.CHECK61&COLUMN ... CHECK66&COLUMN
+  // &ALIAS.TABLE, and the checks of the table's columns from the dictionary ' '
   public int set_table(ArrayList io_table_a, string i_alias_s, string i_table_s, string i_usr_s)
+    { z.set_name_data(io_table_a, i_alias_s + ".TABLE", i_table_s);
+      return checks(io_table_a, i_alias_s, i_table_s, " ");
+    }
+
+  // DICTIONARY=NAME, SET_DICTIONARY{@NAME[,DEFAULT]}: the checks of the tables set so far from the
+  // dictionary NAME, or from the one the @ fixed value NAME names (DEFAULT when there is none)
+  public int set_dictionary(ArrayList io_table_a, string i_s)
+    { string[] x_sx = i_s.Trim().Split(',');
+      string   dictionary_s = x_sx[0].Trim();
+      int      i = 0;
+      ic_data  data_o = null;
+
+      if (dictionary_s.StartsWith("@"))
+        { if (0 == z.get_name(ref data_o, z.fix_a, dictionary_s.Substring(1).ToUpper()))
+              dictionary_s = data_o.data_s;
+          else if (1 < x_sx.Length)
+              dictionary_s = x_sx[1].Trim();
+          else
+            { z.err_s = "DICTIONARY [" + i_s + "] NOT FOUND";
+              return 1;
+            }
+        }
+      for (i = 0; io_table_a.Count > i; i++)
+        { data_o = (ic_data)io_table_a[i];
+          if (data_o.name_s.StartsWith("&") && data_o.name_s.EndsWith(".TABLE")
+              && 0 != checks(io_table_a, data_o.name_s.Substring(0, data_o.name_s.Length - 6), data_o.data_s, dictionary_s))
+              return 1;
+        }
+      return 0;
+    }
+
+  // for each column of the table that the dictionary knows: &ALIAS.CHECK&COLUMN and
+  // &ALIAS.CHECK61&COLUMN ... CHECK66&COLUMN
+  int checks(ArrayList io_table_a, string i_alias_s, string i_table_s, string i_dictionary_s)
     { ArrayList a = new ArrayList();
-      string[] x_sx = i_table_s.Split('.');
       int i, j;
 
-      z.set_name_data(io_table_a, i_alias_s + ".TABLE", i_table_s);
       if (0 != run(a, "DBO", "REAL", "SELECT ZZZZ_DATA_NAME,ZZZZ_CHECK,ZZZZ_CHECK61,ZZZZ_CHECK62,ZZZZ_CHECK63,"
                    + "ZZZZ_CHECK64,ZZZZ_CHECK65,ZZZZ_CHECK66 FROM " + m_real_dbo_zzzz() + "_I_DICTIONARY_TABLE D"
-                   + " WHERE Z_CANCEL IS NULL AND EXISTS(SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS"
-                   + " WHERE TABLE_SCHEMA=LOWER(@p0) AND TABLE_NAME=LOWER(@p1) AND COLUMN_NAME=LOWER(D.ZZZZ_DATA_NAME))",
-                   new string[] {1 < x_sx.Length ? x_sx[x_sx.Length - 2].Trim() : "", x_sx[x_sx.Length - 1].Trim()}))
+                   + " WHERE ZZZZ_DICTIONARY=CAST(@p1 AS CHAR(10)) AND Z_CANCEL IS NULL AND EXISTS(SELECT 1 FROM PG_ATTRIBUTE"
+                   + " WHERE ATTRELID=TO_REGCLASS(@p0) AND 0<ATTNUM AND NOT ATTISDROPPED AND ATTNAME=LOWER(D.ZZZZ_DATA_NAME))",
+                   new string[] {i_table_s, i_dictionary_s}))
           return 1;
       for (i = 0; a.Count > i; i += 8)
         { z.set_name_data(io_table_a, i_alias_s + ".CHECK&" + a[i], (string)a[i + 1]);
@@ -264,26 +299,153 @@ public class ic_sql
       return 0;
     }
 
-  int not_yet()
-    { z.err_s = "database not there yet";
-      z.db_error_s = "P_CONNECT";
-      sql_a.Clear();
-      return 1;
+  // SQL_FILE / SQL_FILE2: the rows into a file, laid out as WRITE1 does (CSV when the name ends in
+  // CSV, else TAB), date-times as yyyy-MM-dd HH:mm:ss.fff, which INSERT_FILE reads back
+  public int sql(ArrayList o_a, string i_kind_s, string i_real_test_s, string i_usr_s, string i_x_s,
+                 string i_sql_s, string i_file_s, string i_append_s, string i_encoding_s)
+    { ArrayList a = new ArrayList();
+      ic_write  write_o = new ic_write(z);
+      string    s, t;
+      int       i, j;
+
+      datetime_sw = 1;
+      i = run(a, i_usr_s, i_real_test_s, i_sql_s, null);
+      datetime_sw = 0;
+      if (0 != i)
+          return 1;
+      if (0 != write_o.open(i_file_s, i_append_s, i_encoding_s))
+          return 5;
+      for (i = 0; a.Count > i; i += z.db_column_cnt)
+        { s = t = "";
+          for (j = 0; z.db_column_cnt > j; j++)
+              s += t + z.csv_out(ref t, (string)a[i + j], i_file_s);
+          if (0 != write_o.write(s))
+              return 5;
+        }
+      write_o.close();
+      return 0;
     }
 
-  public int sql(ArrayList o_a, string i_kind_s, string i_real_test_s, string i_usr_s, string i_x_s,
-                 string i_sql_s, string i_file_s, string i_append_s, string i_encoding_s) {return not_yet();}
-  public int set_dictionary(ArrayList io_table_a, string i_s) {return not_yet();}
-  public int define_table(string i_table_s, string i_usr_s) {return not_yet();}
-  public int get_table(string i_table_s, int i_sw, string i_usr_s) {return not_yet();}
-  public int create_table(string i_table_s, string i_cols_s, string i_opt3_s, string i_x_s, string i_usr_s, string i_cmd_s) {return not_yet();}
-  public int create_table(string i_table_s, string i_x_s, string i_usr_s) {return not_yet();}
-  public int create_index(string i_table_s, string i_no_s, string i_cols_s, string i_kind_s, string i_usr_s) {return not_yet();}
-  public int drop_index(string i_table_s, int i_no, string i_usr_s) {return not_yet();}
-  public int drop_index(string i_table_s, int i_no, int i_sw, string i_usr_s) {return not_yet();}
-  public int create_object(string i_name_s, string i_kind_s, string i_sql_s, string i_x_s, string i_usr_s) {return not_yet();}
-  public int drop_object(string i_name_s, string i_kind_s, string i_usr_s) {return not_yet();}
-  public int grant_all(string i_table_s, string i_kind_s, string i_to_s, string i_usr_s, int i_sw) {return not_yet();}
-  public int grant_permission(string i_cmd_s, string i_permission_s, string i_table_s, string i_name_s, string i_to_s, string i_usr_s) {return not_yet();}
-  public string link_set(string i_1_s, string i_2_s, string i_3_s, string i_4_s) {not_yet(); return i_1_s + " " + i_2_s;}
+  // the table's parts: prefix up to the last dot, bare name, permission, MAST or WORK, and the
+  // prefix of the ZZZZ schema of its side (I_ABC_REAL_MAST_ABCD.ABCD_ITEM: I_ABC_REAL_MAST_ABCD.,
+  // ABCD_ITEM, ABCD, MAST, I_ABC_REAL_MAST_ZZZZ.)
+  public int define_table(string i_table_s, string i_usr_s)
+    { int i = i_table_s.LastIndexOf('.');
+      string[] x_sx = (0 > i ? "" : i_table_s.Substring(0, i)).Split('.')[0].Split('_');
+
+      table_top_s        = i_table_s.Substring(0, i + 1);
+      table_name_s       = i_table_s.Substring(i + 1);
+      table_permission_s = x_sx[x_sx.Length - 1];
+      table_mast_work_s  = 2 > x_sx.Length || "MAST" != x_sx[x_sx.Length - 2].ToUpper() ? "WORK" : "MAST";
+      table_top_sys_s    = z.db_o.db("_MX", 3 > x_sx.Length || "TEST" != x_sx[x_sx.Length - 3].ToUpper() ? "REAL" : "TEST",
+                                     "DBO", "ZZZZ", z.db_s);
+      return 0;
+    }
+
+  // 0 the table is there, 1 it is not. i_sw 0: table_a gets NAME, TYPE pairs in the type words of
+  // ic_z.type; i_sw 1: table_a keeps the table's name for create_table(...,"",...).
+  public int get_table(string i_table_s, int i_sw, string i_usr_s)
+    { if (0 != run(table_a, i_usr_s, z.real_test_s, "SELECT UPPER(ATTNAME),CASE WHEN T LIKE 'numeric%' THEN 'DECIMAL'"
+                   + " WHEN T IN('integer','bigint','smallint') THEN 'INT' WHEN T IN('double precision','real') THEN 'FLOAT'"
+                   + " WHEN T LIKE 'timestamp%' THEN 'DATETIME' WHEN T='date' THEN 'DATE' WHEN T LIKE 'character(%' THEN 'CHAR'"
+                   + " ELSE 'VARCHAR' END FROM (SELECT ATTNAME,ATTNUM,FORMAT_TYPE(ATTTYPID,ATTTYPMOD) T FROM PG_ATTRIBUTE"
+                   + " WHERE ATTRELID=TO_REGCLASS(@p0) AND 0<ATTNUM AND NOT ATTISDROPPED) A ORDER BY ATTNUM", new string[] {i_table_s}))
+          return 5;
+      if (0 == table_a.Count)
+        { z.err_s = "TABLE [" + i_table_s + "] NOT FOUND";
+          return 1;
+        }
+      if (1 == i_sw)
+        { table_a.Clear();
+          table_a.Add(i_table_s);
+        }
+      return 0;
+    }
+
+  // CREATE_TABLE1/2{TABLE}{NAME TYPE[*][(n[,m])],...}{KEY,...}: TYPE* (and NCHAR, NVARCHAR) is the
+  // national kind, DATETIME the database's; characters default to ' ' and numbers to 0, NOT NULL.
+  // The names of opt3 make the primary key; CREATE_TABLE1 adds the audit columns.
+  public int create_table(string i_table_s, string i_cols_s, string i_opt3_s, string i_x_s, string i_usr_s, string i_cmd_s)
+    { string s = "", t;
+      Match m;
+
+      foreach (string x_s in Regex.Split(i_cols_s, @",(?![^(]*\))"))
+        { if ("" == x_s.Trim()) continue;
+          if (!(m = Regex.Match(x_s, @"^\s*(\S+)\s+([A-Za-z]+)(\*?)\s*(\(.*\))?\s*$")).Success)
+            { z.err_s = "COLUMN [" + x_s.Trim() + "] NG";
+              return 1;
+            }
+          t = m.Groups[2].Value.ToUpper();
+          if ("NCHAR" == t || "CHAR" == t && "" != m.Groups[3].Value) t = z.db_o.sql_nchar_s;
+          else if ("NVARCHAR" == t || "VARCHAR" == t && "" != m.Groups[3].Value) t = z.db_o.sql_nvarchar_s;
+          else if ("DATETIME" == t) t = z.db_o.sql_datetime_s;
+          s += ("" == s ? "" : ",") + m.Groups[1].Value + " " + t + m.Groups[4].Value
+             + ("E" == z.type(t) ? "" : " " == z.type(t) ? " DEFAULT ' ' NOT NULL" : " DEFAULT 0 NOT NULL");
+        }
+      return run(null, i_usr_s, z.real_test_s, "CREATE TABLE " + i_table_s + "(" + s
+                 + ("CREATE_TABLE1" == i_cmd_s ? "," + z.z_create() : "")
+                 + ("" == i_opt3_s.Trim() ? "" : ",PRIMARY KEY(" + i_opt3_s + ")") + ")", null);
+    }
+
+  // COPY_TABLE: the columns of the table get_table(...,1,...) found
+  public int create_table(string i_table_s, string i_x_s, string i_usr_s)
+    {return run(null, i_usr_s, z.real_test_s, "CREATE TABLE " + i_table_s + "(LIKE " + table_a[0] + " INCLUDING DEFAULTS)", null);}
+
+  // CREATE_INDEX{TABLE}{N}{NAME,...}{U/C} makes the index <table>N (U unique; C is a plain index
+  // here); DROP_INDEX{TABLE}{N} drops it, N 1 when not given. define_table has run.
+  public int create_index(string i_table_s, string i_no_s, string i_cols_s, string i_kind_s, string i_usr_s)
+    { return run(null, i_usr_s, z.real_test_s, "CREATE " + ("U" == i_kind_s ? "UNIQUE " : "") + "INDEX "
+                 + z.db_o.ix_s + table_name_s + i_no_s + " ON " + i_table_s + "(" + i_cols_s + ")", null);
+    }
+  public int drop_index(string i_table_s, int i_no, string i_usr_s)
+    {return drop_index(i_table_s, i_no, 0, i_usr_s);}
+  public int drop_index(string i_table_s, int i_no, int i_sw, string i_usr_s)
+    { define_table(i_table_s, i_usr_s);
+      return run(null, i_usr_s, z.real_test_s, "DROP INDEX " + table_top_s + z.db_o.ix_s + table_name_s + i_no, null);
+    }
+
+  // CREATE_OBJECT{NAME}{KIND}{SQL}: CREATE VIEW NAME AS SQL, CREATE FUNCTION NAME SQL, ...
+  public int create_object(string i_name_s, string i_kind_s, string i_sql_s, string i_x_s, string i_usr_s)
+    { string kind_s = object_kind(i_kind_s);
+
+      return run(null, i_usr_s, z.real_test_s, "CREATE " + kind_s + " " + i_name_s + ("VIEW" == kind_s ? " AS " : " ") + i_sql_s, null);
+    }
+  // DROP_OBJECT{NAME}{KIND}; a trigger is named TRIGGER(TABLE)
+  public int drop_object(string i_name_s, string i_kind_s, string i_usr_s)
+    { string kind_s = object_kind(i_kind_s);
+
+      if ("TRIGGER" == kind_s && i_name_s.EndsWith(")") && 0 < i_name_s.IndexOf('('))
+          i_name_s = i_name_s.Substring(0, i_name_s.IndexOf('(')) + " ON "
+                   + i_name_s.Substring(i_name_s.IndexOf('(') + 1).TrimEnd(')');
+      return run(null, i_usr_s, z.real_test_s, "DROP " + kind_s + " " + i_name_s, null);
+    }
+  string object_kind(string i_kind_s)
+    {return "FUNC" == i_kind_s ? "FUNCTION" : "PROC" == i_kind_s ? "PROCEDURE" : "TRIG" == i_kind_s ? "TRIGGER" : i_kind_s;}
+
+  // GRANT{TABLE}{ALL}{""|PUBLIC|LINK}: to the INP and OUT roles of the side, to everyone, or to the
+  // role i_<system>_link. define_table has run.
+  public int grant_all(string i_table_s, string i_kind_s, string i_to_s, string i_usr_s, int i_sw)
+    { string to_s = ("I_" + z.system_s + "_" + z.real_test_s + "_").ToLower();
+
+      to_s = "PUBLIC" == i_to_s ? "PUBLIC" : "LINK" == i_to_s ? ("I_" + z.system_s + "_LINK").ToLower() : to_s + "inp," + to_s + "out";
+      return run(null, i_usr_s, z.real_test_s, "GRANT USAGE ON SCHEMA " + table_top_s.TrimEnd('.') + " TO " + to_s
+                 + ";GRANT " + i_kind_s + " ON " + i_table_s + " TO " + to_s, null);
+    }
+
+  // GRANT_PERMISSION / REVOKE_PERMISSION{TABLE}{SELECT,UPDATE,...}{PERSON}{LNK}: the privileges (ALL
+  // when none are named) of a person's login. LNK changes nothing here (one database).
+  public int grant_permission(string i_cmd_s, string i_table_s, string i_permission_s, string i_person_s, string i_lnk_s, string i_usr_s)
+    { string permission_s = "" == i_permission_s.Trim() ? "ALL" : i_permission_s;
+
+      return run(null, i_usr_s, z.real_test_s, "REVOKE_PERMISSION" == i_cmd_s
+                 ? "REVOKE " + permission_s + " ON " + i_table_s + " FROM " + i_person_s
+                 : "GRANT USAGE ON SCHEMA " + table_top_s.TrimEnd('.') + " TO " + i_person_s
+                   + ";GRANT " + permission_s + " ON " + i_table_s + " TO " + i_person_s, null);
+    }
+
+  // a SELECT of a table of this database: TEXT TABLE [ALIAS] [WHERE CONDITION]
+  public string link_set(string i_1_s, string i_2_s, string i_3_s, string i_4_s)
+    { return i_1_s + " " + i_2_s + ("" == i_3_s ? "" : " " + i_3_s)
+           + ("" == i_4_s.Trim() ? "" : " WHERE " + i_4_s);
+    }
 }
