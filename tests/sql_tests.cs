@@ -64,7 +64,7 @@ public class sql_tests
           + "=E1:SET{F=_ERROR};SQL1_FIRST{};SQL1_NEXT{X};\n"
           + "=SQL_SET{P2}{SELECT PRICE FROM ?_M?_T1 WHERE ITEM='B02'};\n"
           + "=SQL_REAL_TEST{INSERT INTO ?_M?_T1(ITEM,NAME,PRICE)VALUES('C03','Cherry',300)};\n"
-          + "=SET{ITEM='D04',NAME='Date',PRICE=5};INSERT{?_M?_T1}{ITEM,NAME,PRICE};\n"
+          + "=SET{ITEM='D04',NAME='Da'+_P+'te',PRICE=5};INSERT{?_M?_T1}{ITEM,NAME,PRICE};\n"
           + "=SET{ITEM='B02',NAME='Blueberry'};PROGRAM{?_M?_T1}{ITEM}{NAME}{3};\n"
           + "=SET{ITEM='A01'};PROGRAM{?_M?_T1}{ITEM}{}{1};\n"
           + "=REPLACE_ALL{?_M?_T2}{?_M?_T1}{ITEM}{NAME,PRICE}{}{};\n"
@@ -78,10 +78,10 @@ public class sql_tests
           Assert.Equal("A01", c.data("X"));
           Assert.Equal("81", c.data("P2"));
           Assert.Equal("P_NOT_EXIST", c.data("E"));
-          Assert.Equal(new ArrayList {"A01|Apple|121|x", "B02|Blueberry|81|", "C03|Cherry|300|", "D04|Date|5|"},
+          Assert.Equal(new ArrayList {"A01|Apple|121|x", "B02|Blueberry|81|", "C03|Cherry|300|", "D04|Da\\te|5|"},
               db.real("SELECT ITEM,NAME,PRICE,CASE WHEN Z_CANCEL IS NULL THEN '' ELSE 'x' END FROM I_ABC_REAL_MAST_ZZZZ.ZZZZ_T1 ORDER BY 1"));
           Assert.Equal(new ArrayList {"C03"}, db.run("i_abc_test_dbo", "SELECT ITEM FROM I_ABC_TEST_MAST_ZZZZ.ZZZZ_T1"));
-          Assert.Equal(new ArrayList {"A01|Old|x", "B02|Blueberry|", "C03|Cherry|", "D04|Date|", "Z99|Gone|x"},
+          Assert.Equal(new ArrayList {"A01|Old|x", "B02|Blueberry|", "C03|Cherry|", "D04|Da\\te|", "Z99|Gone|x"},
               db.real("SELECT ITEM,NAME,CASE WHEN Z_CANCEL IS NULL THEN '' ELSE 'x' END FROM I_ABC_REAL_MAST_ZZZZ.ZZZZ_T2 ORDER BY 1"));
         }
     }

@@ -52,7 +52,7 @@ public class ic_sql
   // the role i_<system>_<side>_<kind> with the side's password.
   int connect(ref NpgsqlConnection o_o, string i_usr_s, string i_real_test_s)
     { string user_s, password_s, key_s;
-      int    port = 5432;
+      int    port;
 
       if (z.equal(z.db_s, "M", "O", "I"))
         { z.err_s = "DB_SOFT[" + z.db_soft_s + "] NOT SERVED (PostgreSQL only)";
@@ -101,15 +101,13 @@ public class ic_sql
   int run(ArrayList o_a, string i_usr_s, string i_real_test_s, string i_sql_s, string[] i_value_sx)
     { NpgsqlConnection o = null;
 
-      z.db_error_s = "";
+      if (0 == connect(ref o, i_usr_s, i_real_test_s))
+          return execute(o, o_a, i_sql_s, i_value_sx);
       z.sql_s = i_sql_s;
+      z.sql_limit = z.db_record_cnt = z.db_column_cnt = z.db_affected_cnt = 0;
       sql_a.Clear();
-      if (0 != connect(ref o, i_usr_s, i_real_test_s))
-        { if (null != o_a) o_a.Clear();
-          z.db_record_cnt = z.db_column_cnt = z.db_affected_cnt = 0;
-          return 1;
-        }
-      return execute(o, o_a, i_sql_s, i_value_sx);
+      if (null != o_a) o_a.Clear();
+      return 1;
     }
 
   // Runs one text. o_a null: sql_a gets the first row; otherwise o_a gets all rows, row after
