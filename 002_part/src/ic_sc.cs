@@ -1486,7 +1486,7 @@ L3:
 
   public void timer_udp()
     { timer_udp_o.Interval = 1;
-      timer_udp_o.AutoReset = true;
+      timer_udp_o.AutoReset = false;
       timer_udp_o.Start();
     }
 
@@ -1501,9 +1501,12 @@ L3:
       Refresh();
     }
 
+  // One arrival gives one Elapsed at a time: it waits for the screen by starting the timer again.
   private void on_timer_udp(System.Object i_o, ElapsedEventArgs i_e)
     { if (1 != z.sw_keyboard)
+        { timer_udp_o.Start();
           return;
+        }
       timer_udp_o.Stop();
       timer_udp_o.Close();
       // Stops the pending socket receive before submitting, so the screen goes on without the
