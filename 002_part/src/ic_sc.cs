@@ -294,6 +294,8 @@ public class ic_sc : ScrollableControl
           return;
 
 L6:
+          // A failed start: fin() shows the error on the first paint and closes the window.
+          z.sw_program = -9;
           caret_set();
           return;
         }
