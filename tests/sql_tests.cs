@@ -118,17 +118,17 @@ public class sql_tests
     { string s = "";
       db.item("ZZZZ_T4", false);
       db.real("DROP TABLE IF EXISTS I_ABC_REAL_MAST_ZZZZ.ZZZZ_T4L", "CREATE TABLE I_ABC_REAL_MAST_ZZZZ.ZZZZ_T4L(ITEM CHAR(3),NOTE CHAR(1))");
-      for (int i = 0; 50 > i; i++)
+      for (int i = 0; 60 > i; i++)
           s += (0 == i ? "" : ",") + "('A" + i.ToString("d2") + "','N" + i + "'," + i + ")";
       db.real("INSERT INTO I_ABC_REAL_MAST_ZZZZ.ZZZZ_T4(ITEM,NAME,PRICE)VALUES" + s);
       using (client c = new client("TABLE_EN.TXT", db.head_s + "PROGRAM=INPUT,&IT,?_M?_T4\n" + item_sql_s
           + "STOP_BEFORE\n=SQL{INSERT INTO ?_M?_T4L(ITEM,NOTE)VALUES('?ITEM?','?_START?')};\n"
           + "STOP_AFTER\n=IF{PRICE>999}ERROR{Too dear};\n" + item_form_s))
         { c.key(Keys.Return);
-          Assert.StartsWith("{PAGE 1(1)/3 1/50}", c.line(3));
+          Assert.StartsWith("{PAGE 1(1)/3 1/60}", c.line(3));
           Assert.Contains("A00", c.line(7));
           c.key(Keys.Down);
-          Assert.Contains("A46", c.line(7));
+          Assert.Contains("A50", c.line(7));
           c.key(Keys.Up);
           c.key(Keys.Left);
           c.type("3");
@@ -154,7 +154,7 @@ public class sql_tests
           Assert.Contains("Too dear", c.line(2));
           c.key(Keys.Left);
           c.key(Keys.Home);
-          c.type("A49");
+          c.type("A59");
           c.key(Keys.Return);
           c.key(Keys.Left);
           c.key(Keys.Down);

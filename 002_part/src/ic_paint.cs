@@ -64,7 +64,7 @@ ic_paint
 				try	{
 					i_g.FillRectangle(
 						i_z.brush_ox[i_z.BACKCOLOR],
-						wx , i_yy * (old_yy - 1) - 2 + i_top, 
+						wx , i_yy * (old_yy - 1) - 1 + i_top, 
 						wlength, i_yy);
 					}
 				catch	(Exception /*e_o*/)
@@ -87,7 +87,7 @@ if( 1 <= (wlength = i_xx * (j - 1) - 1 - old_x))
 				try	{
 					i_g.FillRectangle(
 						i_z.brush_ox[i_z.BACKCOLOR],
-						wx , i_yy * (old_yy - 1) - 2 + i_top, 
+						wx , i_yy * (old_yy - 1) - 1 + i_top, 
 						wlength, i_yy);
 					}
 				catch	(Exception /*e_o*/)

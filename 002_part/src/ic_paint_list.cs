@@ -44,7 +44,7 @@ ic_paint_list
 			try	{			
 				i_g.FillRectangle(
 					i_z.brush_ox[i_z.BACKCOLOR],
-					old_x + i_left, i_yy * (old_yy - 1) - 2 + i_top, 
+					old_x + i_left, i_yy * (old_yy - 1) - 1 + i_top, 
 				 	end_x - old_x, i_yy);
 
 				}
