@@ -91,6 +91,17 @@ public class client : IDisposable
       Application.DoEvents();
     }
 
+  // A left click on a screen line and column, the window already having the focus.
+  public void click(int i_y, int i_x)
+    { MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, i_x * z.x_font, (i_y - 1) * z.y_font + 1, 0);
+
+      z.sw_focus = z.FOCUS_ON_TO_ON;
+      foreach (string s in new string[] {"mouse_down", "mouse_up"})
+          typeof(ic_sc).GetMethod(s, BindingFlags.NonPublic | BindingFlags.Instance, null,
+              new Type[] {typeof(object), typeof(MouseEventArgs)}, null).Invoke(sc_o, new object[] {sc_o, e});
+      Application.DoEvents();
+    }
+
   public void type(string i_s)
     { MethodInfo m = typeof(ic_sc).GetMethod("key_press", BindingFlags.NonPublic | BindingFlags.Instance, null,
           new Type[] {typeof(object), typeof(KeyPressEventArgs)}, null);

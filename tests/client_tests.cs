@@ -37,4 +37,27 @@ public class client_tests
           Assert.Equal("ITEM", c.z.program_o.now_o.name_s);
         }
     }
+
+  // Field rules: a range with a lower bound alone; a click on the current field leaves it as it
+  // is; Ctrl+Backspace at the end of a name field (type M) empties it.
+  [Fact]
+  public void field_rules()
+    { using (client c = new client("RULES_EN.TXT", "PROGRAM=NOT\nWORK=N{3,0,+}\nFORM0=@@@ @@@@@ @@@\n"
+          + "DATA=QTY{3,0,+}{(5)}{}{}\nDATA=NAME{5,0,M}{}{}{}\n=COMPUTE{N=N+1};\nDATA=NOTE{3}{}{}{}\n"))
+        { c.type("3");
+          c.key(Keys.Return);
+          Assert.Equal("QTY", c.z.program_o.now_o.name_s);
+          c.key(Keys.Home);
+          c.type("7");
+          c.key(Keys.Return);
+          Assert.Equal("NAME", c.z.program_o.now_o.name_s);
+          c.type("AB");
+          int caret = c.z.program_o.keyboard_o.caret_column_form();
+          c.click(c.z.program_o.line_start, 6);
+          Assert.Equal(new string[] {"NAME", "AB", ""}, new string[] {c.z.program_o.now_o.name_s, c.z.program_o.keyboard_o.key(), c.data("N")});
+          Assert.Equal(caret, c.z.program_o.keyboard_o.caret_column_form());
+          c.key(Keys.Back | Keys.Control);
+          Assert.Equal("", c.z.program_o.keyboard_o.key());
+        }
+    }
 }

@@ -95,12 +95,13 @@ public class filemode_tests
   public void text()
     { using (client c = new client("TEXT_EN.TXT",
           "PROGRAM=NOT\n" +
-          "WORK=WA{7,2,-}\nWORK=WB{7,0,-}\n" +
+          "WORK=WA{7,2,-}\nWORK=WB{7,0,-}\nWORK=WC{7,2,-}\nWORK=WM{5}\nWORK=WN{3,0,+}\n" +
           "=SPLIT_CHAR{WS}{a b,'c,d' ,e}{,};\n" +
           "=SET{R1=WS1+'|'+WS2+'|'+WS3+'|'+_SPLIT_COUNT};\n" +
           "=SPLIT_FORM{WP}{日本語abcdef}{4};\n" +
           "=SET{R2=WP1+'|'+WP2+'|'+WP3+'|'+_SPLIT_COUNT};\n" +
-          "=COMPUTE{WA=10/3};\n=COMPUTE_CUT{WB=20/3};\n" +
+          "=COMPUTE{WA=10/3};\n=COMPUTE_CUT{WB=20/3};\n=COMPUTE_CUT{WC=7/2};\n" +
+          "=SET{WM='e'+0x0301};\n=SET{WN=WM@COUNT};\n" +
           "=SET{R3=WA+'|'+WB};\n" +
           "=SET{_UPPER='abc',_LOWER='XyZ',_CODE39='CODE39',_DIGIT11='12345',_JAN='490123456789',_NEXT='a9'};\n" +
           "=SET{R4=_UPPER+'|'+_LOWER+'|'+_CODE39+'|'+_DIGIT11+'|'+_JAN+'|'+_NEXT};\n" +
@@ -115,6 +116,7 @@ public class filemode_tests
           Assert.Equal("a b|'c,d'|e|3", c.data("R1"));
           Assert.Equal("日本|語ab|cdef|3", c.data("R2"));
           Assert.Equal("3.33|6", c.data("R3"));
+          Assert.Equal(new string[] {"3.5", "1"}, new string[] {c.data("WC"), c.data("WN")});
           Assert.Equal("ABC|xyz|W|5|4|b", c.data("R4"));
           Assert.Equal("20230228|x3.33|6y|a b|b||13", c.data("R5"));
         }
@@ -160,6 +162,17 @@ public class filemode_tests
           Assert.Equal("C" + (int.Parse(row_s.Substring(1)) + 1).ToString("d3"), c.data("CODE"));
           c.key(Keys.Escape);
           Assert.Equal(1, c.z.program_list_o.a.Count);
+        }
+      // Records of two lines below a title line: a click on the second line of the first record
+      // chooses it.
+      using (client c = new client("TWO_EN.TXT",
+          "PROGRAM=OUTPUT\nCONTROL=0,BEGIN_ENTER\n=OUTPUT{'C001','Name 1'};\n=OUTPUT{'C002','Name 2'};\n" +
+          "FORM1=  Code\nFORM0=  @@@@\nFORM0=  @@@@@@@@\nDATA=CODE{4}{}{}{}\nDATA=NAME{8}{}{}{}\n" +
+          "PROGRAM=NOT\nFORM0=@@@@ @\nDATA={O}$CODE{4}{}{}{}\nDATA=OK{1}{}{}{}\n"))
+        { Assert.Contains("Name 1", c.line(c.z.program_o.line_start + 2));
+          c.click(c.z.program_o.line_start + 2, 4);
+          Assert.Equal(2, c.z.program_list_o.a.Count);
+          Assert.Equal("C001", c.data("CODE"));
         }
     }
 
@@ -239,14 +252,16 @@ public class filemode_tests
             "=SET{_REGISTRY_WRITE='IC_TEST'+'reg value'};\n" +
             "=SET{_REGISTRY=''+'IC_TEST'};\n" +
             "=SET{R2=_REGISTRY};\n" +
+            "=SET{_REGISTRY=''+'NO_SUCH'};\n" +
+            "=SET{R4='['+_REGISTRY+']'};\n" +
             "=SET{_WMI='Win32_OperatingSystem=@'+'Caption'};\n" +
             "=SET{R3='['+_WMI+']'};\n" +
             "FORM0=@@@@@@@@@@ @@@@@@@@@@ @@@@@ @@@\n" +
-            "DATA={O}R1{10}{}{}{}\nDATA={O}R2{10}{}{}{}\nDATA={O}R3{5}{}{}{}\nDATA=IN{3}{}{}{}\n");
+            "WORK=R4{5}\nDATA={O}R1{10}{}{}{}\nDATA={O}R2{10}{}{}{}\nDATA={O}R3{5}{}{}{}\nDATA=IN{3}{}{}{}\n");
         }))
         { Assert.Empty(c.dialog_a);
           Assert.Equal(1, c.z.sw_setup);
-          Assert.Equal(new string[] {"env value", "reg value", "[]"}, new string[] {c.data("R1"), c.data("R2"), c.data("R3")});
+          Assert.Equal(new string[] {"env value", "reg value", "[]", "[]"}, new string[] {c.data("R1"), c.data("R2"), c.data("R3"), c.data("R4")});
         }
     }
 
@@ -268,6 +283,10 @@ public class filemode_tests
           Assert.Contains("WA=\"shown\"", s);
           Assert.DoesNotContain("hidden", s);
           Assert.Contains("(ERROR):Data name [NOPE] not found [ BEGIN] \nSET{WC=NOPE};", s.Replace("\r", ""));
+        }
+      using (client c = new client("ZERO_EN.TXT", "PROGRAM=NOT\nWORK=Z{1,0,+}\n=COMPUTE{Z=1/0};\nFORM0=@@@\nDATA=IN{3}{}{}{}\n"))
+        { wait(() => 0 < c.dialog_a.Count);
+          Assert.StartsWith("(0) Divide by zero", (string)c.dialog_a[0]);
         }
     }
 }

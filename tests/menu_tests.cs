@@ -87,15 +87,21 @@ public class menu_tests
     }
 
   // The test job TEST010101: log-in asked (security ' '), part of its program in TEST010199 (COPY1),
-  // rights for the persons named.
+  // rights for the persons named. Its BEGIN lists its menu level with the rights column (TEST010102,
+  // security P, is no one's); D='E' stops it with an error on a line that ends in emoji text.
   static void job(params string[] i_person_sx)
     { db.real("DELETE FROM " + M_S + "MENU_TABLE WHERE ZZZZ_MENU0='TEST'",
               "DELETE FROM " + M_S + "PROGRAM_TABLE WHERE ZZZZ_JOB LIKE 'TEST%'",
               "DELETE FROM " + M_S + "SECURITY_JOB_TABLE WHERE ZZZZ_JOB='TEST010101'",
-              "INSERT INTO " + M_S + "MENU_TABLE(ZZZZ_LANG,ZZZZ_MENU0,ZZZZ_MENU1,ZZZZ_MENU2,ZZZZ_MENU3,ZZZZ_COPY1,ZZZZ_MENU)"
-              + "VALUES('EN','TEST','01','01','01','TEST010199','Test job')",
+              "DELETE FROM " + M_S + "ERROR_TABLE WHERE ZZZZ_JOB='TEST010101'",
+              "INSERT INTO " + M_S + "MENU_TABLE(ZZZZ_LANG,ZZZZ_MENU0,ZZZZ_MENU1,ZZZZ_MENU2,ZZZZ_MENU3,ZZZZ_COPY1,ZZZZ_SECURITY,ZZZZ_MENU)"
+              + "VALUES('EN','TEST','01','01','01','TEST010199',' ','Test job'),('EN','TEST','01','01','02',' ','P','Other job')",
               "INSERT INTO " + M_S + "PROGRAM_TABLE(ZZZZ_JOB,ZZZZ_SEQ,ZZZZ_PROGRAM)VALUES('TEST010101',1,'PROGRAM=NOT'),"
-              + "('TEST010101',2,'=SET{RAN=''YES''};'),('TEST010199',1,'WORK=RAN{3}'),('TEST010199',2,'DATA=D{1}{}{}{}D')");
+              + "('TEST010101',2,'=SET{RAN=''YES''};SQL1_MENU{99};'),"
+              + "('TEST010101',3,'=L1:SQL1_NEXT{,,,M3,,,OK}JUMP{E1};SET{RIGHTS=RIGHTS+M3+OK};BACK{L1};'),('TEST010101',4,'=E1:NOP{};'),"
+              + "('TEST010199',1,'WORK=RAN{3}'),('TEST010199',2,'WORK=M3{2}'),('TEST010199',3,'WORK=OK{1}'),"
+              + "('TEST010199',4,'WORK=RIGHTS{12}'),('TEST010199',5,'DATA=D{1}{}{}{}D'),"
+              + "('TEST010199',6,'=IF{D=''E''}SET{RAN=NOPE};SET{OK=''" + new string(' ', 60).Replace(" ", "\U0001F600") + "''};')");
       foreach (string s in i_person_sx)
           db.real("INSERT INTO " + M_S + "SECURITY_JOB_TABLE(ZZZZ_PERSON,ZZZZ_JOB)VALUES('" + s + "','TEST010101')");
     }
@@ -194,7 +200,8 @@ public class menu_tests
     }
 
   // Job 3: a job code started alone asks for the log-in; a person without rights to the job is
-  // refused; after a good log-in the name shows and the job runs.
+  // refused; after a good log-in the name shows and the job runs, its menu level marks the entry
+  // the person has no rights to (+). Its error is logged.
   [Fact]
   public void job_login()
     { person("P1", "PW1", "");
@@ -210,7 +217,13 @@ public class menu_tests
           Assert.Equal("DATA", c.z.program_o.now_kind_s);
           Assert.StartsWith("Name of P1", c.line(1));
           Assert.Equal("YES", c.data("RAN"));
+          Assert.Equal("01-02+", c.data("RIGHTS"));
           Assert.Empty(c.dialog_a);
+          c.type("E");
+          c.key(Keys.Return);
+          Assert.Single(c.dialog_a);
+          Assert.StartsWith("Data name [NOPE] not found [D] SET{RAN=NOPE};SET{OK='\U0001F600",
+                            (string)db.real("SELECT ZZZZ_ERROR FROM " + M_S + "ERROR_TABLE WHERE ZZZZ_JOB='TEST010101'")[0]);
         }
     }
 

@@ -102,6 +102,13 @@ public class sql_tests
           c.type("B02");
           Assert.Equal("QTY", c.z.program_o.now_o.name_s);
         }
+      // A query without rows: a click on the next field is refused like a key not in the list.
+      using (client c = new client("PICK_EN.TXT", db.head_s + "PROGRAM=NOT\nFORM0=@@@ @@@\n"
+          + "DATA=ITEM{3,0,A}{}{SELECT ITEM,NAME FROM ?_M?_T3 WHERE ITEM='NONE'}{}\nDATA=QTY{3,0,+}{}{}{}\n"))
+        { c.click(c.z.program_o.line_start, 6);
+          Assert.Equal("ITEM", c.z.program_o.now_o.name_s);
+          Assert.Empty(c.dialog_a);
+        }
     }
 
   const string item_form_s = "FORM1=            Code Name                 Price\n"

@@ -119,7 +119,8 @@ public class ic_listbox : System.Windows.Forms.Form
             {
                 // Any other key clears the selection, so @set falls back to matching the typed
                 // text.
-                listbox_o.SetSelected(0, false);
+                if (0 < listbox_o.Items.Count)
+                    listbox_o.SetSelected(0, false);
                 return @set(System.Windows.Forms.Keys.None);
             }
 
@@ -438,7 +439,7 @@ public class ic_listbox : System.Windows.Forms.Form
                                         z.program_o.now_o.type1_s[0],
                                         0, 0, 1, s)))
                     {
-                        if (0 != check_word(ref s, ")"))
+                        if (',' == check_c && 0 != check_word(ref s, ")"))
                             return 1;
                         sw_match = true;
                     }
@@ -460,9 +461,9 @@ public class ic_listbox : System.Windows.Forms.Form
                         else if (9 == i)
                             return 1;
                     }
-                    if (!sw_match)
-                        return 0;
                 }
+                if (!sw_match)
+                    return 0;
             }
             else
             {
@@ -596,6 +597,7 @@ public class ic_data
     public void color(string i_s, ic_z i_z)
     {
         // An empty colour string selects the brush for ' '.
+        if (null != brush_o) brush_o.Dispose();
         brush_o = (System.Drawing.Brush)i_z.brush(
             "" == i_s ? ' ' : i_s[0]).Clone();
     }

@@ -201,9 +201,9 @@ public class ic_keyboard {
 					// any combining marks that trail it, so the count stays within the limit.
 					if (w_a.Count > data_o.length0) {
 						ii = unicode_o + 1;
-						if (z.SURROGATE == z.kind_code((char)w_a[ii])) w_a.RemoveAt(ii++);
-						if (ii < w_a.Count) w_a.RemoveAt(ii++);
-						for (; ii < w_a.Count; ii++) if (z.UNION == z.kind_code((char)w_a[ii])) w_a.RemoveAt(ii); else break;
+						if (z.SURROGATE == z.kind_code((char)w_a[ii])) w_a.RemoveAt(ii);
+						if (ii < w_a.Count) w_a.RemoveAt(ii);
+						for (; ii < w_a.Count; ) if (z.UNION == z.kind_code((char)w_a[ii])) w_a.RemoveAt(ii); else break;
 					}
 				}
 				string lc_s = "";
@@ -443,7 +443,7 @@ public class ic_keyboard {
 				// Removing the prefix for M or N fields is refused when a digit or '_' would
 				// become the first character.
 				if (0 == z.find_char(type(unicode), "MN"))
-					if ('_' == (char)w_a[unicode] || Char.IsDigit((char)w_a[unicode])) break;
+					if (key_a.Count > unicode && ('_' == (char)key_a[unicode] || Char.IsDigit((char)key_a[unicode]))) break;
 				w_a = new ArrayList(key_a);
 				w_a.RemoveRange(0, unicode);
 				if (0 != check_length()) break;

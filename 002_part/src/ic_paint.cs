@@ -142,10 +142,12 @@ if( 1 <= (wlength = i_xx * (j - 1) - 1 - old_x))
 		y = i_y;
 		length = i_length;
 		data_s = i_data_s;
-		// Brush and font are cloned so this field keeps its own copies.
+		// Brush and font are cloned so this field keeps its own copies; the earlier copies go.
+		if (null != brush_o) brush_o.Dispose();
 		brush_o = (Brush)i_brush_o.Clone();
 
 		font_s = i_font_s;
+		if (null != font_o) font_o.Dispose();
 		font_o = (Font)i_font_o.Clone();
 
 		on_paint(i_z);

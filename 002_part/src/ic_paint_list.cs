@@ -9,6 +9,7 @@ ic_paint_list
 	public void
 	on_paint	(ic_z i_z)
 		{
+		if (null != i_z.graphics_o) i_z.graphics_o.Dispose();
 		i_z.graphics_o = i_z.sc_o.CreateGraphics();
 		on_paint(i_z, i_z.graphics_o, 0,
 			i_z.x_font, i_z.y_font,

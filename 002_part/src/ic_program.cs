@@ -2487,10 +2487,10 @@ public class ic_program {
 			} else {
 				// Each record uses the template lines from form_start to the end; 5 form lines
 				// with the template at line 3 give 2 lines per record.
-				line_offset = form_a.Count - form_start;
 				if (-1 == form_start) {
 					form_start = 0;
 				}
+				line_offset = form_a.Count - form_start;
 				if (-1 == click_set_bottom) {
 					line_start = 3;
 				} else {
@@ -3092,6 +3092,7 @@ public class ic_program {
 		int sql_ix = sql_cnt_ix[0];
 		int record_no = form_max * (page_now - 1) + line_now;
 		int msg_no = -1;
+		int ret = 0;
 		string save_kind_s = now_kind_s;
 		int save_cnt = now_cnt;
 		int save_line = line;
@@ -3149,11 +3150,13 @@ public class ic_program {
 				if (0 != i_sw) {
 					if (record_max >= record_no) {
 						if (0 != section("SQL", SQL)) {
-							return 1;
+							ret = 1;
+							goto L1;
 						}
 						now_kind_s = "SQL";
 						if (0 != section_color()) {
-							return 1;
+							ret = 1;
+							goto L1;
 						}
 					}
 				}
@@ -3163,12 +3166,13 @@ public class ic_program {
 			col_cnt++;
 			column += column_offset;
 		}
+		L1:
 		now_kind_s = save_kind_s;
 		now_cnt = save_cnt;
 		now_a = save_a;
 		line = save_line;
 		column = save_column;
-		return 0;
+		return ret;
 	}
 	/// <summary>
 	/// Reads the rest of the line after tab-splitting, expands it, resolves a leading $ name and

@@ -12,7 +12,7 @@ public class ic_sc : ScrollableControl
   private string[] i_arg_sx;
   private ic_form  i_form_o;
   private int      sw_load           = 0;
-  private int      sw_key_down_single= 0;
+  private object   key_down_single_o = new object();
   private int      x_mouse_down      = 0;
   private int      x_mouse_start     = 0;
   private int      x_mouse_stop      = 0;
@@ -602,13 +602,9 @@ L7:
   void key_down_single(Keys i_keys_o,bool i_shift_b,bool i_control_b,bool i_alt_b)
     {
       // Serialises synthetic key presses from mouse clicks and timer threads: a second caller
-      // polls once a second until the first finishes; the flag is a plain int, so two callers can
-      // still pass the check together.
-      while (1 == sw_key_down_single)
-          Thread.Sleep(1000);
-      sw_key_down_single = 1;
-      key_down(i_keys_o,i_shift_b,i_control_b,i_alt_b);
-      sw_key_down_single = 0;
+      // waits on the lock until the first finishes.
+      lock (key_down_single_o)
+          key_down(i_keys_o,i_shift_b,i_control_b,i_alt_b);
     }
 
   void key_down(Keys i_keys_o,bool i_shift_b,bool i_control_b,bool i_alt_b)
@@ -1028,12 +1024,13 @@ L7:
                   goto L3;
                 }
               else
-                { line_cnt = y_mouse_down - z.program_o.line_start + 1;
-                  // With multi-line records the clicked line is turned into a record line by
+                { line_cnt = y_mouse_down - z.program_o.line_start - ((ic_data)z.program_o.data_a[0]).line + 1;
+                  // Lines are counted from the first record's first line (below FORM1 lines). With
+                  // multi-line records the clicked line is turned into a record line by
                   // line_offset, and the column into a repeat column; cnt counts records down each
                   // column first.
                   if (1 < z.program_o.line_offset)
-                      line_cnt = (line_cnt + z.program_o.line_offset)/(1 > z.program_o.line_offset ? 1 : z.program_o.line_offset);
+                      line_cnt = (line_cnt + z.program_o.line_offset - 1)/(1 > z.program_o.line_offset ? 1 : z.program_o.line_offset);
                   column_cnt = x_mouse_down/(1 > z.program_o.column_offset ? 1 : z.program_o.column_offset) + 1;
                   if (column_cnt > z.program_o.column_occurs)
                       column_cnt = z.program_o.column_occurs;
@@ -1148,7 +1145,7 @@ L3:
             { key_down_single(Keys.Return,false,false,false);
               return 0;
             }
-          else if (i_x == z.program_o.now_cnt || 0 == i_sw)
+          else if (i_i == z.program_o.now_cnt || 0 == i_sw)
               return 0;
           if (i_i < z.program_o.now_cnt)
               z.program_o.now_cnt = i_i;

@@ -584,9 +584,9 @@ public class ic_section
                                          case "_REGISTRY":
                                                         try
                                                         {
-                                                               Microsoft.Win32.RegistryKey w_rk_o
-     = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(value_s);
-                                                               z.registry_s = result_s = w_rk_o.GetValue(word_s).ToString();
+                                                               using (Microsoft.Win32.RegistryKey w_rk_o
+     = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(value_s))
+                                                               z.registry_s = result_s = w_rk_o.GetValue(word_s, "").ToString();
                                                                 if (null == result_s) { z.registry_s = result_s =""; }
                                                         }
                                                         catch (Exception e)
@@ -614,8 +614,8 @@ public class ic_section
 
                                                         try
                                                         {
-                                                                Microsoft.Win32.RegistryKey w_rk_o
-     = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(z.registry_key_s);
+                                                                using (Microsoft.Win32.RegistryKey w_rk_o
+     = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(z.registry_key_s))
                                                                 w_rk_o.SetValue(value_s,reg_o);
                                                         }
                                                         catch (Exception e)
@@ -1215,7 +1215,7 @@ public class ic_section
                                                     + " ZZZZ_PERMISSION IN('ZZZZ','" + sql_text(z.permission_s) + "') THEN '-'"
                                             +" ELSE '+' END)"
                                             + " WHEN ZZZZ_SECURITY='P' AND '" + z.SECURITY_OFF +"'<>'" + z.sw_security
-                                            + "' OR '" + z.SECURITY_ADMIN +"'='" + z.sw_security
+                                            + "' AND ('" + z.SECURITY_ADMIN +"'='" + z.sw_security
                                             +       "' AND ZZZZ_PERMISSION IN('ZZZZ','" + sql_text(z.permission_s)
                                                    + "') OR EXISTS"
                                                    + " (SELECT 'A' FROM " + z.sql_o.m_real_dbo_zzzz()
@@ -1243,7 +1243,7 @@ public class ic_section
                                                                        + z.db_o.date8_select_s + ")"
                                                                 + " AND (ZZZZ_BEGIN_DATE=' ' OR ZZZZ_BEGIN_DATE<="
                                                                        + z.db_o.date8_select_s + "))"
-                                                   + ") THEN '-'"
+                                                   + ")) THEN '-'"
                                             + " ELSE '+' END "
                                    : "'='")
                                     + "FROM " + z.sql_o.m_real_dbo_zzzz() + "_I_MENU_TABLE X1"
@@ -2397,12 +2397,13 @@ public class ic_section
                                     else
                                     {
                                         row_s += sep_s + (data_ax.Count > i && "" != (string)data_ax[i]
-                                                   ? (string)data_ax[i] : "0");
+                                                   ? "CAST(@p" + i + " AS NUMERIC)" : "0");
                                     }
                                     sep_s = ",";
                                  }
                                  if (0 != (ret = z.sql_o.sql_usr("INSERT INTO " + opt1_s + "("
-                                                 + names_s + ")VALUES(" + row_s + values_s + ")",usr_s)))
+                                                 + names_s + ")VALUES(" + row_s + values_s + ")",usr_s,
+                                                 (string[])data_ax.ToArray(typeof(string)))))
                                  {
                                      read_o.close();
                                      goto COMMAND_ERR_ERROR;
@@ -2571,8 +2572,8 @@ public class ic_section
                                   {
                                        if ("" != word_s)
                                        {
-                                          MailMessage   w_mm_o = new MailMessage(opt4_s,word_s,opt5_s,opt6_s);
-                                          SmtpClient    w_sc_o    = new SmtpClient(opt1_s,port);
+                                          using (MailMessage   w_mm_o = new MailMessage(opt4_s,word_s,opt5_s,opt6_s))
+                                          using (SmtpClient    w_sc_o    = new SmtpClient(opt1_s,port))
                                           w_sc_o.Send(w_mm_o);
                                     }
                                   }
@@ -2742,7 +2743,7 @@ public class ic_section
         decimal  d1 = 0, d2 = 0;
         double   d3 = 0, d4 = 0;
         char     cx = ' ', cy = ' ';
-        int      i, k;
+        int      i, k, cut;
 
         if (0 != edit_word(ref s ,"+-*=/")) return 9;
 
@@ -2755,11 +2756,12 @@ public class ic_section
                {
                    cx = w_data_o.type1_s[0];
                    i  = w_data_o.length2;
+                   cut = i_compute_cut;
                }
                else
                {
                    i  = 0;
-                   i_compute_cut = -1;
+                   cut = -1;
                    cx = ("F" == w_data_o.type1_s ? w_data_o.type1_s[0] :'+');
                }
                if ('=' == edit_c)
@@ -2798,14 +2800,19 @@ public class ic_section
                     if      ('+' == c) d1 += d2;
                     else if ('-' == c) d1 -= d2;
                     else if ('*' == c) d1 *= d2;
+                    else if ('/' == c && 0 == d2)
+                    {
+                         z.err_s = "(" + s + ") Divide by zero";
+                         return 5;
+                    }
                     else if ('/' == c) d1 /= d2;
-                    if (0 == i_compute_cut) d1 = decimal.Round(d1,i);
+                    if (0 == cut) d1 = decimal.Round(d1,i);
                     t = "" + d1;
-                    if (1 == i_compute_cut)
+                    if (1 == cut)
                         if (-1 != (k = t.IndexOf('.')))
                         {
                                    if (0 < i) k += i + 1;
-                                   t = t.Substring(0, k);
+                                   t = t.Substring(0, Math.Min(k, t.Length));
                         }
                 }
                 if (0 != w_data_set(t)) return 5;

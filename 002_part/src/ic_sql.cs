@@ -200,6 +200,9 @@ public class ic_sql
     {return run(null, i_usr_s, z.real_test_s, i_sql_s, null);}
   public int sql_usr(ArrayList o_a, string i_sql_s, string i_usr_s)
     {return run(o_a, i_usr_s, z.real_test_s, i_sql_s, null);}
+  // values bound as @p0, @p1, ... (text)
+  public int sql_usr(string i_sql_s, string i_usr_s, string[] i_value_sx)
+    {return run(null, i_usr_s, z.real_test_s, i_sql_s, i_value_sx);}
 
   // on the connection of the open transaction, else as sql_usr with z.inp_out_s
   public int sql_same(string i_sql_s)

@@ -364,12 +364,7 @@ public class ic_z {
         // The drive of the I tree: SystemDrive (Windows sets it; a run may point it at a folder), else the system directory's drive.
         os_drive_s = System.Environment.GetEnvironmentVariable("SystemDrive") ?? (1 < System.Environment.SystemDirectory.Length ? System.Environment.SystemDirectory.Substring(0, 2) : "");
         os_ver_s = System.Environment.OSVersion.ToString();
-        int x_int;
-        if (-1 == (x_int = System.Environment.CommandLine.IndexOf(' '))) {
-            exe_name_s = System.Environment.CommandLine.Trim('"');
-        } else {
-            exe_name_s = System.Environment.CommandLine.Substring(0, x_int).Trim('"');
-        }
+        exe_name_s = System.Environment.GetCommandLineArgs()[0];
         exe_path_s = System.Environment.CurrentDirectory;
         sql_o = new ic_sql(this);
         socket_o = new ic_socket();
@@ -1112,9 +1107,9 @@ public class ic_z {
         int length_i;
         int sum_i = 0;
         for (length_i = 0; length_i < i_msg_s.Length; sum_i += form_length(ref length_i, i_msg_s[length_i]), length_i++) {
-            if (49998 < sum_i + form_length(ref length_i, i_msg_s[length_i])) break;
+            if (49998 < sum_i + form_length(i_msg_s[length_i])) break;
         }
-        sql_o.sql_dbo_zzzz("INSERT INTO " + sql_o.m_real_dbo_zzzz()
+        rc = sql_o.sql_dbo_zzzz("INSERT INTO " + sql_o.m_real_dbo_zzzz()
                   + "_I_ERROR_TABLE(" + z_insert_name() + ",ZZZZ_JOB,ZZZZ_COMPUTER,ZZZZ_ERROR) VALUES(" + z_insert_value()
                   + "," + sql_char(job_s)
                   + "," + sql_char(computer_s)
@@ -1231,9 +1226,8 @@ public class ic_z {
         if (0 != dot_dot_check(i_1_s)) return 5;
         if (0 != dot_dot_check(i_2_s)) return 5;
         try {
-            Process p = new Process();
-            p = Process.Start(i_1_s.Replace('\r', ' ').Replace('\n', ' '), i_2_s.Replace('\r', ' ').Replace('\n', ' '));
-            if (i_b) p.WaitForExit();
+            using (Process p = Process.Start(i_1_s.Replace('\r', ' ').Replace('\n', ' '), i_2_s.Replace('\r', ' ').Replace('\n', ' ')))
+                if (i_b) p.WaitForExit();
         } catch (Exception e) {
             err_s = "exe(" + i_1_s + ")" + e.Message;
             return 5;
@@ -1266,6 +1260,7 @@ public class ic_z {
 //ic_z.server_halt_exe
     public int server_halt_exe(string i_color_s, string i_file_s) {
         string path_s = os_drive_s + DIR_S + "I" + DIR_S + "BIN" + DIR_S;
+        rc = 0;
         try {
             string exe_s = path_s + "I5MENU" + OS_S + ".EXE";
             System.Diagnostics.Process.Start(exe_s,
@@ -1282,7 +1277,7 @@ public class ic_z {
 //ic_z.fix_form_length
     public string fix_form_length(string i_s, int i_i) {
         string wk_s = set_form_length(i_s, i_i);
-        return wk_s.PadRight(i_i - wk_s.Length);
+        return wk_s.PadRight(wk_s.Length + i_i - form_length(wk_s));
     }
 //ic_z.set_form_length
     public string set_form_length(string i_s, int i_i) {
@@ -1691,7 +1686,7 @@ public class ic_z {
         int length_i = 0;
         for (int i = 0; i < i_s.Length; i++, length_i++) {
             if (char.IsSurrogate(i_s[i])) i++;
-            else while (true) if (UNION == kind_code(i_s[i])) i++;
+            else while (true) if (i + 1 < i_s.Length && UNION == kind_code(i_s[i + 1])) i++;
                 else break;
         }
         return length_i;
