@@ -49,7 +49,7 @@ public class time_tests
           z.program_c = 'T';
           z.path_s = z.server_tmp_path();
           Assert.Equal(0, z.change_dir(z.path_s));
-          menu0_s = z.job_s.Substring(0, 4); menu1_s = z.job_s.Substring(4, 2); menu2_s = z.job_s.Substring(6, 2); menu3_s = z.job_s.Substring(8, 2);
+          jobg_s = z.job_s; menu0_s = z.job_s.Substring(0, 4); menu1_s = z.job_s.Substring(4, 2); menu2_s = z.job_s.Substring(6, 2); menu3_s = z.job_s.Substring(8, 2);
           sw_menu3 = 1;
           opt_s = "TEST" == z.test_s ? "TRACE" : "ONE";
         }
