@@ -39,7 +39,8 @@ public class client_tests
     }
 
   // Field rules: a range with a lower bound alone; a click on the current field leaves it as it
-  // is; Ctrl+Backspace at the end of a name field (type M) empties it.
+  // is; Ctrl+Backspace at the end of a name field (type M) empties it; a combining mark that
+  // overfills a field drops the whole character after it (here a surrogate pair).
   [Fact]
   public void field_rules()
     { using (client c = new client("RULES_EN.TXT", "PROGRAM=NOT\nWORK=N{3,0,+}\nFORM0=@@@ @@@@@ @@@\n"
@@ -58,6 +59,13 @@ public class client_tests
           Assert.Equal(caret, c.z.program_o.keyboard_o.caret_column_form());
           c.key(Keys.Back | Keys.Control);
           Assert.Equal("", c.z.program_o.keyboard_o.key());
+        }
+      using (client c = new client("MARK_EN.TXT", "PROGRAM=NOT\nFORM0=@@@@\nDATA=NOTE{4,0,!}{}{}{}\n"))
+        { c.type("a\u0301\U0001F600");
+          c.key(Keys.Home);
+          c.key(Keys.Right);
+          c.type("\u0302");
+          Assert.Equal("a\u0301\u0302", c.z.program_o.keyboard_o.key());
         }
     }
 }
