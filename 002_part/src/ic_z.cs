@@ -342,15 +342,15 @@ public class ic_z {
         font_o = new Font(font_org_s, font_org_i);
         font_s = font_org_s;
         brush_ox = new Brush[11];
-        brush_ox[0] = new SolidBrush(Color.FromArgb(255, 255, 255));
-        brush_ox[1] = new SolidBrush(Color.FromArgb(224, 224, 224));
-        brush_ox[2] = new SolidBrush(Color.FromKnownColor(KnownColor.Control));
-        brush_ox[3] = new SolidBrush(Color.FromArgb(128, 128, 128));
-        brush_ox[4] = new SolidBrush(Color.FromArgb(0, 0, 0));
-        brush_ox[5] = new SolidBrush(Color.FromArgb(255, 255, 128));
-        brush_ox[6] = new SolidBrush(Color.FromArgb(255, 128, 192));
-        brush_ox[7] = new SolidBrush(Color.FromArgb(128, 255, 128));
-        brush_ox[8] = new SolidBrush(Color.FromArgb(128, 192, 255));
+        brush_ox[WHITE] = new SolidBrush(Color.FromArgb(255, 255, 255));
+        brush_ox[LIGHTGRAY] = new SolidBrush(Color.FromArgb(224, 224, 224));
+        brush_ox[BACKCOLOR] = new SolidBrush(Color.FromKnownColor(KnownColor.Control));
+        brush_ox[DARKGRAY] = new SolidBrush(Color.FromArgb(128, 128, 128));
+        brush_ox[BLACK] = new SolidBrush(Color.FromArgb(0, 0, 0));
+        brush_ox[YELOW] = new SolidBrush(Color.FromArgb(255, 255, 128));
+        brush_ox[RED] = new SolidBrush(Color.FromArgb(255, 128, 192));
+        brush_ox[GREEN] = new SolidBrush(Color.FromArgb(128, 255, 128));
+        brush_ox[BLUE] = new SolidBrush(Color.FromArgb(128, 192, 255));
         brush_ox[9] = new SolidBrush(Color.FromArgb(255, 191, 127));
         brush_ox[10] = new SolidBrush(Color.FromArgb(192, 128, 255));
         security_a.Add(new ic_data("ZZZZ_PERSON", "", "S", 2, 0, 8, 8, 1, this));
@@ -374,11 +374,11 @@ public class ic_z {
         for (int i = 0; color_s.Length > i; i++) if (i_color_c == color_s[i]) return brush_ox[i];
         return brush_ox[BACKCOLOR];
     }
-    public string alias(ref int io_sya, ref int io_at, ref int io_ast, ref int io_amp, string i_alias_s) {
-        io_amp = io_at = io_ast = io_sya = 0;
+    public string alias(ref int io_sharp, ref int io_at, ref int io_ast, ref int io_amp, string i_alias_s) {
+        io_amp = io_at = io_ast = io_sharp = 0;
         int i;
         for (i = 0; i_alias_s.Length > i; i++) {
-            if ('#' == i_alias_s[i]) io_sya++;
+            if ('#' == i_alias_s[i]) io_sharp++;
             else if ('@' == i_alias_s[i]) io_at++;
             else if ('*' == i_alias_s[i]) io_ast++;
             else if ('&' == i_alias_s[i]) io_amp++;
@@ -408,9 +408,8 @@ public class ic_z {
         string code_s = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
         int code_i;
         int sum_i = 0;
-        char code_c;
         foreach (char c in i_s) {
-            if (-1 != (code_i = code_s.IndexOf(Char.ToUpper(code_c = c, System.Globalization.CultureInfo.CurrentCulture)))) sum_i += code_i;
+            if (-1 != (code_i = code_s.IndexOf(Char.ToUpper(c, System.Globalization.CultureInfo.CurrentCulture)))) sum_i += code_i;
             else return "";
         }  //(c)
         if (43 <= sum_i) sum_i %= 43;
@@ -499,8 +498,8 @@ public class ic_z {
     public int compare(ref string o_s, string i_1_s, char i_type_c, int i_sw_great, int i_sw_equal, int i_sw_less, string i_2_s) {
         decimal x_o = 0;
         decimal y_o = 0;
-        double i_d = 0;
-        double o_d = 0;
+        double x_d = 0;
+        double y_d = 0;
         o_s = "?";
         if (equal(i_type_c, '+', '-')) {
             if (0 != to_decimal(ref x_o, i_1_s, '-', 1)) return 9;
@@ -519,13 +518,13 @@ public class ic_z {
                 else return 1;
             }
         } else if ('F' == i_type_c) {
-            if (0 != to_double(ref i_d, i_1_s, 1)) return 9;
-            else if (0 != to_double(ref o_d, i_2_s, 1)) return 9;
-            else if (i_d == o_d) {
+            if (0 != to_double(ref x_d, i_1_s, 1)) return 9;
+            else if (0 != to_double(ref y_d, i_2_s, 1)) return 9;
+            else if (x_d == y_d) {
                 o_s = "=";
                 if (1 == i_sw_equal) return 0;
                 else return 1;
-            } else if (i_d < o_d) {
+            } else if (x_d < y_d) {
                 o_s = "<";
                 if (1 == i_sw_less) return 0;
                 else return 1;
@@ -632,18 +631,18 @@ public class ic_z {
     }
 //ic_z.datetime
     public string datetime(DateTime i_o, int i_i) {
-        string date_sep_s = "";
+        string sep_s = "";
         string comma_s = "";
         string del_s = "";
         string msec_s = "";
         if (0 != i_i) {
-            date_sep_s = "-";
+            sep_s = "-";
             comma_s = " ";
             del_s = ":";
             msec_s = ".";
         }
-        return i_o.Year.ToString("d4") + date_sep_s
-          + i_o.Month.ToString("d2") + date_sep_s
+        return i_o.Year.ToString("d4") + sep_s
+          + i_o.Month.ToString("d2") + sep_s
           + i_o.Day.ToString("d2")
           + ((0 == i_o.Hour && 0 == i_o.Minute && 0 == i_o.Second && 0 == i_o.Millisecond) ? "" :
             (comma_s + i_o.Hour.ToString("d2") + del_s
@@ -706,10 +705,10 @@ public class ic_z {
         int i_before = 0;
         int apost_no = 0;
         string name_s = "";
-        string job_s = "";
-        string job_form_s = "";
+        string msg_s = "";
+        string value_s = "";
         o_s = "";
-        char o_char_c = ' ';
+        char type_c = ' ';
         int i = 0;
         while (i_s.Length > i) {
             if ('\'' == i_s[i]) {
@@ -719,20 +718,20 @@ public class ic_z {
                 o_s += i_s.Substring(i_before, i - i_before);
                 i_before = i;
                 if (-1 == (i = i_s.IndexOf('?', i_before + 1))) {
-                    if ("" == job_s) job_s = "? not Even";
+                    if ("" == msg_s) msg_s = "? not Even";
                     input_flag = 1;
                     break;
                 }
                 name_s = i_s.Substring(i_before + 1, i - i_before - 1);
-                if ("" == name_s || 0 != program_o.set_data(ref job_form_s, ref o_char_c, name_s)) {
-                    if ("" == job_s) if ("" == name_s) job_s = "data name is space";
-                        else job_s = err_s;
+                if ("" == name_s || 0 != program_o.set_data(ref value_s, ref type_c, name_s)) {
+                    if ("" == msg_s) if ("" == name_s) msg_s = "data name is space";
+                        else msg_s = err_s;
                     input_flag = 1;
                     o_s += i_s.Substring(i_before, i - i_before + 1);
                 } else {
-                    if ("" == job_form_s && equal(o_char_c, '+', '-')) job_form_s = "0";
-                    if ("" == job_form_s && 0 < o_s.Length && '\'' == o_s[o_s.Length - 1] && i + 1 < i_s.Length && '\'' == i_s[i + 1]) job_form_s = " ";
-                    o_s += (1 == apost_no ? sql_string(job_form_s) : job_form_s);
+                    if ("" == value_s && equal(type_c, '+', '-')) value_s = "0";
+                    if ("" == value_s && 0 < o_s.Length && '\'' == o_s[o_s.Length - 1] && i + 1 < i_s.Length && '\'' == i_s[i + 1]) value_s = " ";
+                    o_s += (1 == apost_no ? sql_string(value_s) : value_s);
                 }
                 i_before = i + 1;
                 if (!(i_before < i_s.Length)) {
@@ -742,7 +741,7 @@ public class ic_z {
             i++;
         }
         if (i_before < i_s.Length) o_s += i_s.Substring(i_before);
-        if (1 == input_flag) err_s = job_s;
+        if (1 == input_flag) err_s = msg_s;
         return input_flag;
     }
     //ic_z.equal_left
@@ -759,8 +758,7 @@ public class ic_z {
             }
             i++;
         }
-        string i_2_S = i_2_s.Substring(i).ToUpper();
-        if (!i_2_S.StartsWith(i_1_s.ToUpper())) return 1;
+        if (!i_2_s.Substring(i).ToUpper().StartsWith(i_1_s.ToUpper())) return 1;
         io_index = i + i_1_s.Length;
         return 0;
     }
@@ -844,8 +842,8 @@ public class ic_z {
     }
     public int form_length(char i_c) {
         int x_int = kind_code(i_c);
-        if (3 > x_int) return x_int;
-        if (3 == x_int) return 1;
+        if (KANA > x_int) return x_int;
+        if (KANA == x_int) return 1;
         return 2;
     }
     public int form_length(ref int i_i, char i_c) {
@@ -865,15 +863,15 @@ public class ic_z {
     }
 //ic_z.form_position
     public int form_position(string i_s, int i_i) {
-        int i_length = 0;
-        return form_position_sub(ref i_length, i_s, i_i);
+        int length = 0;
+        return form_position_sub(ref length, i_s, i_i);
     }
-    public int form_position_sub(ref int i_length, string i_s, int i_i) {
+    public int form_position_sub(ref int o_length, string i_s, int i_i) {
         int i;
-        i_length = i = 0;
-        while (i_s.Length > i && i_i > i_length) {
+        o_length = i = 0;
+        while (i_s.Length > i && i_i > o_length) {
             int x_int = i;
-            i_length += form_length(ref i, i_s[i]);
+            o_length += form_length(ref i, i_s[i]);
             if (i == x_int) {
                 i++;
                 while (i < i_s.Length && UNION == kind_code(i_s[i])) i++;
@@ -882,9 +880,9 @@ public class ic_z {
         return i;
     }
     public int form_position_code(string i_s, int i_i) {
-        int i_length = 0;
-        int i = form_position_sub(ref i_length, i_s, i_i);
-        return (i_length == i_i || i_s.Length == i) ? 0 : 1;
+        int length = 0;
+        int i = form_position_sub(ref length, i_s, i_i);
+        return (length == i_i || i_s.Length == i) ? 0 : 1;
     }
 //ic_z.read_program
     public int read_program() {
@@ -973,11 +971,11 @@ public class ic_z {
         read_o.close();
         if (1 != x_i) return 1;
         if (-1 != (y_i = lang_name_a.IndexOf("FONT", 0))) {
-            string[] ax_s = ((string)lang_a[y_i]).Split(',');
-            if (0 < ax_s.Length) font_org_s = ax_s[0];
-            if (1 < ax_s.Length) {
+            string[] font_sx = ((string)lang_a[y_i]).Split(',');
+            if (0 < font_sx.Length) font_org_s = font_sx[0];
+            if (1 < font_sx.Length) {
                 try {
-                    font_org_i = Convert.ToInt32(ax_s[1]);
+                    font_org_i = Convert.ToInt32(font_sx[1]);
                 } catch (Exception) {
                 }
 
@@ -1205,7 +1203,6 @@ public class ic_z {
     }
     //ic_z.process_i
     public int process_i(string i_1_s, string i_2_s, string i_test_s) {
-        string path_s = exe_name_s;
         string parameter_s = lang_s + " " + exe_option_s
           + " " + i_1_s + " " + i_test_s + " "
           + (SECURITY_OFF == sw_security ? "" :
@@ -1219,7 +1216,7 @@ public class ic_z {
              ic_password.pwd15(computer_s, system_s, person_s + pass_date_s + datetime(DateTime.Now, 0).Substring(8, 6)) + i_1_s
            )) + "\" "
          ) + i_2_s;
-        return process(path_s, parameter_s, false);
+        return process(exe_name_s, parameter_s, false);
     }
     //ic_z.process
     public int process(string i_1_s, string i_2_s, bool i_b) {
@@ -1674,9 +1671,9 @@ public class ic_z {
             i_s = i_s.Trim();
             for (int i = 0; i < i_s.Length; i++) {
                 int kind_int = kind_code(i_s[i]);
-                if (equal(kind_int, 1, 3)) wk_s += "*";
-                else if (equal(kind_int, 2, 4)) wk_s += "＊";
-                if (4 == kind_int) i++;
+                if (equal(kind_int, HALF, KANA)) wk_s += "*";
+                else if (equal(kind_int, FULL, SURROGATE)) wk_s += "＊";
+                if (SURROGATE == kind_int) i++;
             }
             return wk_s;
         } else return i_s;
@@ -1741,16 +1738,16 @@ public class ic_z {
     }
     public void draw_string(Graphics i_g, float i_width, string i_s, Font i_f, Brush i_b, float i_x, float i_y) {
         string s_s = "";
-        float size_f = i_x;
+        float prev_x_f = i_x;
         if (0 == i_width) i_width = i_g.MeasureString("XXXXXXXXXX", i_f).Width / 10;
         for (int i = 0; i_s.Length > i; i++) {
             s_s = i_s[i].ToString();
             if (Char.IsSurrogate(i_s[i]) && i_s.Length > i + 1) s_s += i_s[++i];
             try {
-                i_g.DrawString(s_s, i_f, i_b, (UNION == kind_code(s_s[0]) ? size_f : i_x), i_y, sf_o);
+                i_g.DrawString(s_s, i_f, i_b, (UNION == kind_code(s_s[0]) ? prev_x_f : i_x), i_y, sf_o);
             } catch (Exception) {
             }
-            size_f = i_x;
+            prev_x_f = i_x;
             i_x += form_length(s_s[0]) * i_width;
         } //(i)
     }
@@ -1766,28 +1763,28 @@ public class ic_z {
         if (i_s == i1_s || i_s == i2_s || i_s == i3_s) return true;
         else return false;
     }
-    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string I5_s) {
-        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == I5_s) return true;
+    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string i4_s) {
+        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == i4_s) return true;
         else return false;
     }
-    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string I5_s, string i5_s) {
-        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == I5_s || i_s == i5_s) return true;
+    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string i4_s, string i5_s) {
+        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == i4_s || i_s == i5_s) return true;
         else return false;
     }
-    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string I5_s, string i5_s, string i6_s) {
-        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == I5_s || i_s == i5_s || i_s == i6_s) return true;
+    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string i4_s, string i5_s, string i6_s) {
+        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == i4_s || i_s == i5_s || i_s == i6_s) return true;
         else return false;
     }
-    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string I5_s, string i5_s, string i6_s, string i7_s) {
-        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == I5_s || i_s == i5_s || i_s == i6_s || i_s == i7_s) return true;
+    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string i4_s, string i5_s, string i6_s, string i7_s) {
+        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == i4_s || i_s == i5_s || i_s == i6_s || i_s == i7_s) return true;
         else return false;
     }
-    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string I5_s, string i5_s, string i6_s, string i7_s, string i8_s) {
-        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == I5_s || i_s == i5_s || i_s == i6_s || i_s == i7_s || i_s == i8_s) return true;
+    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string i4_s, string i5_s, string i6_s, string i7_s, string i8_s) {
+        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == i4_s || i_s == i5_s || i_s == i6_s || i_s == i7_s || i_s == i8_s) return true;
         else return false;
     }
-    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string I5_s, string i5_s, string i6_s, string i7_s, string i8_s, string i9_s) {
-        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == I5_s || i_s == i5_s || i_s == i6_s || i_s == i7_s || i_s == i8_s || i_s == i9_s) return true;
+    public bool equal(string i_s, string i1_s, string i2_s, string i3_s, string i4_s, string i5_s, string i6_s, string i7_s, string i8_s, string i9_s) {
+        if (i_s == i1_s || i_s == i2_s || i_s == i3_s || i_s == i4_s || i_s == i5_s || i_s == i6_s || i_s == i7_s || i_s == i8_s || i_s == i9_s) return true;
         else return false;
     }
     public bool equal(char i_c, char i1_c) {
@@ -1802,28 +1799,28 @@ public class ic_z {
         if (i_c == i1_c || i_c == i2_c || i_c == i3_c) return true;
         else return false;
     }
-    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char I5_c) {
-        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == I5_c) return true;
+    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char i4_c) {
+        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == i4_c) return true;
         else return false;
     }
-    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char I5_c, char i5_c) {
-        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == I5_c || i_c == i5_c) return true;
+    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char i4_c, char i5_c) {
+        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == i4_c || i_c == i5_c) return true;
         else return false;
     }
-    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char I5_c, char i5_c, char i6_c) {
-        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == I5_c || i_c == i5_c || i_c == i6_c) return true;
+    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char i4_c, char i5_c, char i6_c) {
+        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == i4_c || i_c == i5_c || i_c == i6_c) return true;
         else return false;
     }
-    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char I5_c, char i5_c, char i6_c, char i7_c) {
-        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == I5_c || i_c == i5_c || i_c == i6_c || i_c == i7_c) return true;
+    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char i4_c, char i5_c, char i6_c, char i7_c) {
+        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == i4_c || i_c == i5_c || i_c == i6_c || i_c == i7_c) return true;
         else return false;
     }
-    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char I5_c, char i5_c, char i6_c, char i7_c, char i8_c) {
-        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == I5_c || i_c == i5_c || i_c == i6_c || i_c == i7_c || i_c == i8_c) return true;
+    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char i4_c, char i5_c, char i6_c, char i7_c, char i8_c) {
+        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == i4_c || i_c == i5_c || i_c == i6_c || i_c == i7_c || i_c == i8_c) return true;
         else return false;
     }
-    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char I5_c, char i5_c, char i6_c, char i7_c, char i8_c, char i9_c) {
-        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == I5_c || i_c == i5_c || i_c == i6_c || i_c == i7_c || i_c == i8_c || i_c == i9_c) return true;
+    public bool equal(char i_c, char i1_c, char i2_c, char i3_c, char i4_c, char i5_c, char i6_c, char i7_c, char i8_c, char i9_c) {
+        if (i_c == i1_c || i_c == i2_c || i_c == i3_c || i_c == i4_c || i_c == i5_c || i_c == i6_c || i_c == i7_c || i_c == i8_c || i_c == i9_c) return true;
         else return false;
     }
     public bool equal(int i, int i1) {
@@ -1838,28 +1835,28 @@ public class ic_z {
         if (i == i1 || i == i2 || i == i3) return true;
         else return false;
     }
-    public bool equal(int i, int i1, int i2, int i3, int I5) {
-        if (i == i1 || i == i2 || i == i3 || i == I5) return true;
+    public bool equal(int i, int i1, int i2, int i3, int i4) {
+        if (i == i1 || i == i2 || i == i3 || i == i4) return true;
         else return false;
     }
-    public bool equal(int i, int i1, int i2, int i3, int I5, int i5) {
-        if (i == i1 || i == i2 || i == i3 || i == I5 || i == i5) return true;
+    public bool equal(int i, int i1, int i2, int i3, int i4, int i5) {
+        if (i == i1 || i == i2 || i == i3 || i == i4 || i == i5) return true;
         else return false;
     }
-    public bool equal(int i, int i1, int i2, int i3, int I5, int i5, int i6) {
-        if (i == i1 || i == i2 || i == i3 || i == I5 || i == i5 || i == i6) return true;
+    public bool equal(int i, int i1, int i2, int i3, int i4, int i5, int i6) {
+        if (i == i1 || i == i2 || i == i3 || i == i4 || i == i5 || i == i6) return true;
         else return false;
     }
-    public bool equal(int i, int i1, int i2, int i3, int I5, int i5, int i6, int i7) {
-        if (i == i1 || i == i2 || i == i3 || i == I5 || i == i5 || i == i6 || i == i7) return true;
+    public bool equal(int i, int i1, int i2, int i3, int i4, int i5, int i6, int i7) {
+        if (i == i1 || i == i2 || i == i3 || i == i4 || i == i5 || i == i6 || i == i7) return true;
         else return false;
     }
-    public bool equal(int i, int i1, int i2, int i3, int I5, int i5, int i6, int i7, int i8) {
-        if (i == i1 || i == i2 || i == i3 || i == I5 || i == i5 || i == i6 || i == i7 || i == i8) return true;
+    public bool equal(int i, int i1, int i2, int i3, int i4, int i5, int i6, int i7, int i8) {
+        if (i == i1 || i == i2 || i == i3 || i == i4 || i == i5 || i == i6 || i == i7 || i == i8) return true;
         else return false;
     }
-    public bool equal(int i, int i1, int i2, int i3, int I5, int i5, int i6, int i7, int i8, int i9) {
-        if (i == i1 || i == i2 || i == i3 || i == I5 || i == i5 | i == i6 || i == i7 || i == i8 || i == i9) return true;
+    public bool equal(int i, int i1, int i2, int i3, int i4, int i5, int i6, int i7, int i8, int i9) {
+        if (i == i1 || i == i2 || i == i3 || i == i4 || i == i5 | i == i6 || i == i7 || i == i8 || i == i9) return true;
         else return false;
     }
 }
