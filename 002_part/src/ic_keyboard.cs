@@ -61,10 +61,8 @@ public class ic_keyboard {
 
 	public void ctrl_c() {
 		string lc_s = "";
-		int form = 0;
 		for (int ii = unicode; ii < key_a.Count; ii++) {
 			lc_s += key_a[ii];
-			form += z.form_length((char)key_a[ii]);
 		}
 		Clipboard.SetDataObject(lc_s, true);
 	}
@@ -154,8 +152,8 @@ public class ic_keyboard {
 		int kind_i = z.kind_code(i_c);
 
 		int sw_next = 2;
-		int unicode_o = unicode;
-		int form_o = form;
+		int unicode_new = unicode;
+		int form_new = form;
 
 		// A high surrogate is held back and the call returns 2 without touching the buffer; the
 		// next key completes the pair and both units are inserted together.
@@ -175,39 +173,39 @@ public class ic_keyboard {
 			key_copy_start = -1;
 		}
 
-		if (0 != check_key(ref i_c, type(unicode_o), unicode_o, data_o)) goto L1;
+		if (0 != check_key(ref i_c, type(unicode_new), unicode_new, data_o)) goto L1;
 		// key_press edits a working copy; key_a is replaced only after every check passes, so a
 		// rejected key leaves the committed text untouched.
 		w_a = new ArrayList(key_a);
 
 		if (1 == sw_insert && 0 != form_old) {
-			w_a.Insert(unicode_o, i_c);
-			if (1 == sw_surrogate) w_a.Insert(unicode_o, surrogate_c);
+			w_a.Insert(unicode_new, i_c);
+			if (1 == sw_surrogate) w_a.Insert(unicode_new, surrogate_c);
 			if (0 != check_length()) goto L1;
-			form_o += z.form_length(i_c);
-			unicode_o++;
-			if (1 == sw_surrogate) unicode_o++;
+			form_new += z.form_length(i_c);
+			unicode_new++;
+			if (1 == sw_surrogate) unicode_new++;
 		} else {
 			if (z.UNION == kind_i) {
 				// A combining character cannot start the field, because it needs a base character
 				// before it.
-				if (0 == unicode_o) goto L1;//#WW
+				if (0 == unicode_new) goto L1;//#WW
 				int ii;
-				if (unicode_o >= w_a.Count) w_a.Add(i_c);
+				if (unicode_new >= w_a.Count) w_a.Add(i_c);
 				else {
-					w_a.Insert(unicode_o, i_c);
+					w_a.Insert(unicode_new, i_c);
 					// Inserting a combining character can push the buffer past length0; the
 					// character after it is then removed, together with its surrogate partner and
 					// any combining marks that trail it, so the count stays within the limit.
 					if (w_a.Count > data_o.length0) {
-						ii = unicode_o + 1;
+						ii = unicode_new + 1;
 						if (z.SURROGATE == z.kind_code((char)w_a[ii])) w_a.RemoveAt(ii);
 						if (ii < w_a.Count) w_a.RemoveAt(ii);
 						for (; ii < w_a.Count; ) if (z.UNION == z.kind_code((char)w_a[ii])) w_a.RemoveAt(ii); else break;
 					}
 				}
 				string lc_s = "";
-				ii = unicode_o;
+				ii = unicode_new;
 				// Walks back from the caret to the base character, collecting it and its combining
 				// marks in display order.
 				for (; -1 < ii; ii--) {
@@ -220,7 +218,7 @@ public class ic_keyboard {
 				// offset 1, so a mark that would widen the cell is rejected.
 				if (TextRenderer.MeasureText(lc_s, data_o.font_o, new Size(1, 1), TextFormatFlags.NoPrefix).Width
 				 != TextRenderer.MeasureText(lc_s.Substring(1, 1), data_o.font_o, new Size(1, 1), TextFormatFlags.NoPrefix).Width) goto L1;
-			} else if (unicode_o >= w_a.Count) {
+			} else if (unicode_new >= w_a.Count) {
 				if (1 == sw_surrogate) w_a.Add(surrogate_c);
 				w_a.Add(i_c);
 			} else {
@@ -309,9 +307,9 @@ public class ic_keyboard {
 			// The caret advances only while there is room. When this key fills the field to
 			// length0, the value is validated and the field either commits at once (sw_next 0) or,
 			// on DATA fields marked '/' and JUDGE screens, stays open with sw_next 1.
-			if (form_o + z.form_length(i_c) < data_o.length0) {
-				unicode_o += sw_surrogate + 1;
-				form_o += z.form_length(i_c);
+			if (form_new + z.form_length(i_c) < data_o.length0) {
+				unicode_new += sw_surrogate + 1;
+				form_new += z.form_length(i_c);
 				sw_next = 2;
 			} else if (0 != fin_check(w_a)) goto L1;
 			else if (('/' == ((ic_data)z.program_o.now_a[z.program_o.now_cnt]).mark2_c && "DATA" == z.program_o.now_kind_s)
@@ -327,8 +325,8 @@ public class ic_keyboard {
 		// keeps form_length as the running display width after a replacement.
 		form_length += z.form_length(i_c) - form_old;
 		key_a = new ArrayList(w_a);
-		form = form_o;
-		unicode = unicode_o;
+		form = form_new;
+		unicode = unicode_new;
 		display();
 		sw_surrogate = 0;
 		return sw_next;
@@ -350,16 +348,16 @@ public class ic_keyboard {
 			return 1;
 		} else if ('!' == i_type_c) {
 			goto L1;//any char in
-		} else if (1 == z.kind_code(o_c)) {
+		} else if (z.HALF == z.kind_code(o_c)) {
 			if ('J' == i_type_c) return 1;//#2.0
-		} else if (3 == z.kind_code(o_c)) {
+		} else if (z.KANA == z.kind_code(o_c)) {
 			if ('K' == i_data_o.type2_c) goto L1;//Host ident
 			return 1;
 		} else {
 			if ('J' == i_type_c) goto L1;
 			if ("EN" != z.lang_s) {
 				if (0 == z.find_char(i_type_c, "*/")) goto L1;
-				if (2 == z.kind_code(o_c))//SS1.1
+				if (z.FULL == z.kind_code(o_c))//SS1.1
 					if (0 == z.find_char(i_type_c, "N:")) goto L1;
 			}
 			return 1;
@@ -458,7 +456,7 @@ public class ic_keyboard {
 				unicode--;
 				if (Char.IsSurrogate((char)key_a[unicode]))//#SS1.0
 					if (0 < unicode) unicode--;
-				while (0 < unicode && 0 == z.kind_code((char)key_a[unicode])) unicode--;
+				while (0 < unicode && z.UNION == z.kind_code((char)key_a[unicode])) unicode--;
 				form -= z.form_length((char)key_a[unicode]);
 				if (i_shift_b) key_copy(0);
 				break;
@@ -488,7 +486,7 @@ public class ic_keyboard {
 					w_a = new ArrayList(key_a);
 					if (Char.IsSurrogate((char)w_a[unicode])) w_a.RemoveAt(unicode);//#SS1.0
 					w_a.RemoveAt(unicode);
-					while (unicode < w_a.Count && 0 == z.kind_code((char)w_a[unicode])) w_a.RemoveAt(unicode);
+					while (unicode < w_a.Count && z.UNION == z.kind_code((char)w_a[unicode])) w_a.RemoveAt(unicode);
 					form_length -= form_old;
 				} else {
 					w_a = new ArrayList(key_a);
@@ -547,8 +545,7 @@ public class ic_keyboard {
 	}
 
 	void keyboard_ok() {
-		string lc_s = z.to_string(w_a);
-		data_o.data_s = lc_s;
+		data_o.data_s = z.to_string(w_a);
 		caret(0);//#AA1.0
 		z.sw_keyboard = 0;
 	}
@@ -728,7 +725,7 @@ public class ic_keyboard {
 				lc_s += (char)key_a[unicode + 1];
 			else {
 				for (int ii = unicode + 1; ii < key_a.Count; ii++) {
-					if (0 == z.kind_code((char)key_a[ii])) lc_s += (char)key_a[ii];
+					if (z.UNION == z.kind_code((char)key_a[ii])) lc_s += (char)key_a[ii];
 					else break;
 				}
 			}
