@@ -85,7 +85,7 @@ public class ic_program {
 	public string save_now_kind_s;
 	public string now_kind_s;
 	public string program_s;
-	public string w_data_dummy_s;
+	public string same_name_kind_s;
 	public string wmi_s;
 	public string code_s;
 	public string date_s;
@@ -254,9 +254,8 @@ public class ic_program {
 	public int main(Keys i_keys_o, bool i_shift_b, int i_sw) {
 		int work, sql_ix;
 		string sep_s;
-		int alias1, alias2, alias3, alias4;
+		int alias_sharp, alias_at, alias_ast, alias_amp;
 		Keys down_key_o;
-		string kind_s;
 		sw_caret_keep = 0;
 		if (0 != z.listbox_o.sw) {
 			z.listbox_o.clear();
@@ -304,8 +303,7 @@ public class ic_program {
 		} else if (Keys.Tab == i_keys_o && z.equal(now_kind_s, "SET", "DATA")) {
 			goto L10;
 		} else {
-			kind_s = now_kind_s;
-			switch (kind_s) {
+			switch (now_kind_s) {
 			case "DATA":
 				if (Keys.Up == i_keys_o) {
 					if (-1 != keyboard_start_cnt) {
@@ -410,7 +408,6 @@ public class ic_program {
 					} else {
 						work = column_occurs;
 						if ("OUTPUT" == program_s || z.equal(1, control_ix[C_2], control_ix[C_MAX])) {
-							work = column_occurs;
 							while (record_cnt + line_occurs * (work - column_cnt) > record_max) {
 								work--;
 							}
@@ -771,11 +768,11 @@ public class ic_program {
 		L22:
 		now_o = (ic_data)now_a[now_cnt];
 		z.trace(0, "*=*=*(" + now_kind_s + "=" + now_o.name_s + ")*=*=*");
-		alias1 = 0;
-		alias2 = 0;
-		alias3 = 0;
-		alias4 = 0;
-		z.x_s = z.alias(ref alias1, ref alias2, ref alias3, ref alias4, now_o.alias_s);
+		alias_sharp = 0;
+		alias_at = 0;
+		alias_ast = 0;
+		alias_amp = 0;
+		z.x_s = z.alias(ref alias_sharp, ref alias_at, ref alias_ast, ref alias_amp, now_o.alias_s);
 		z.set_s = "SET" == now_kind_s ? "S" : "";
 		// Fields that take no input (mark2 other than blank, / or !) only run their section and
 		// are passed over; sw_exit 3 forces a stop on them.
@@ -1075,7 +1072,7 @@ public class ic_program {
 		int data_line;
 		ic_data name_data_o;
 		int section_start, section_end, brace;
-		int sw_clear, alias1, alias2, alias3, alias4;
+		int sw_clear, alias_sharp, alias_at, alias_ast, alias_amp;
 		string check61_s, table_name_s, alias_table_s, check_kind_s;
 		char check_type_c;
 		int sw_first_data, form_column, field_length, num_extra;
@@ -1131,7 +1128,7 @@ public class ic_program {
 		form_y_max = line_max = z.Y_MAX;
 		form_max = form_x_max = form_right_max = scroll_cnt_max = column_max = z.X_MAX;
 		program_s = "";
-		w_data_dummy_s = "";
+		same_name_kind_s = "";
 		wmi_s = "";
 		code39_s = "";
 		digit11_s = "";
@@ -1231,7 +1228,7 @@ public class ic_program {
 						work++;
 					}
 					if (work != z.prog) {
-						if (2 == (work = sw_check(work - z.prog, "" + repeat_cnt.ToString("D" + (work - z.prog)), ""))) {
+						if (2 == (work = sw_check(work - z.prog, repeat_cnt.ToString("D" + (work - z.prog)), ""))) {
 							continue;
 						} else if (1 == work) {
 							break;
@@ -1244,7 +1241,7 @@ public class ic_program {
 							work++;
 						}
 						if (work != z.prog) {
-							if (2 == (work = sw_check(work - z.prog, "" + repeat2_cnt.ToString("D" + (work - z.prog)), ""))) {
+							if (2 == (work = sw_check(work - z.prog, repeat2_cnt.ToString("D" + (work - z.prog)), ""))) {
 								continue;
 							} else if (1 == work) {
 								break;
@@ -1901,10 +1898,10 @@ public class ic_program {
 						}
 					}
 					// Names must be unique across data, set, work and table entries.
-					if (0 != find_name(ref w_data_dummy_o, ref w_data_dummy_s, word_s)) {
+					if (0 != find_name(ref w_data_dummy_o, ref same_name_kind_s, word_s)) {
 						w_data_o.name_s = word_s;
 					} else {
-						z.err_s = "Same data name[" + word_s + "]" + w_data_dummy_s;
+						z.err_s = "Same data name[" + word_s + "]" + same_name_kind_s;
 						goto L30;
 					}
 					// The job permission prefix is cut from the title. With permission ABCD,
@@ -2098,8 +2095,8 @@ public class ic_program {
 							set_input_end_cnt = set_a.Count - 1;
 						}
 					}
-					sw_clear = alias1 = alias2 = alias3 = alias4 = 0;
-					z.x_s = z.alias(ref alias1, ref alias2, ref alias3, ref alias4, w_data_o.alias_s);
+					sw_clear = alias_sharp = alias_at = alias_ast = alias_amp = 0;
+					z.x_s = z.alias(ref alias_sharp, ref alias_at, ref alias_ast, ref alias_amp, w_data_o.alias_s);
 					check61_s = "";
 					table_name_s = "";
 					alias_table_s = "";
@@ -2113,7 +2110,7 @@ public class ic_program {
 						z.edit(ref table_name_s, table_s);
 						if (check61_s == table_name_s) {
 							sw_clear = 9;
-						} else if (alias4 == 0 || "" == z.x_s) {
+						} else if (alias_amp == 0 || "" == z.x_s) {
 							sw_clear = 9;
 						} else if (0 == set_data(ref alias_table_s, ref check_type_c, "&" + z.x_s + ".TABLE")) {
 							z.edit(ref table_name_s, alias_table_s);
@@ -2121,10 +2118,10 @@ public class ic_program {
 								z.err_s = "(&" + z.x_s + ")!='" + z.dot_string(alias_table_s) + "' TABLE NAME NG";
 								goto L30;
 							}
-							// With alias flag 3 the lookup is turned off: listbox sections are
+							// With a * in the alias the lookup is turned off: listbox sections are
 							// dropped, and a SECTION2 SQL_SET{...} keeps its braces but loses the
 							// body.
-							if (0 != alias3) {
+							if (0 != alias_ast) {
 								if (check_kind_s.StartsWith("LISTBOX")) {
 									w_data_o.section_s = "";
 								} else if ("SECTION2" == check_kind_s) {
@@ -2140,10 +2137,10 @@ public class ic_program {
 					if (9 == sw_clear) {
 						w_data_o.section_s = w_data_o.check2_s = w_data_o.check1_s = "";
 					}
-					// Set fields with alias flag 2 build their own WHERE fragment from the entered
+					// Set fields with an @ in the alias build their own WHERE fragment from the entered
 					// text as a LIKE prefix. An empty entry gives an empty fragment.
 					if (SW_SET == sw_data) {
-						if (0 != alias2 && "" != z.x_s) {
+						if (0 != alias_at && "" != z.x_s) {
 							w_data_o.section_s = "IF{_DATA=}SET{" + w_data_o.name_s + "@WHERE=};IF{_DATA!=}SET{" + w_data_o.name_s + "@WHERE='?_X?." + z.dot_string(w_data_o.name_s) + " LIKE " + z.sql_nchar(w_data_o) + "''?_DATA?%'''};";
 						}
 					}
@@ -2246,7 +2243,7 @@ public class ic_program {
 			// A field with no width fills the rest of the line. When that would be under 1, it
 			// takes a full line less the title.
 			if (0 == w_data_o.length0) {
-				work2 = 80 - (set_column + title_length);
+				work2 = z.X_MAX - (set_column + title_length);
 				if (1 > work2) {
 					work2 = 79 - title_length;
 				}
@@ -2258,13 +2255,13 @@ public class ic_program {
 			}
 			// The title wraps when title and field would pass column 80. A field wider than a line
 			// does not force a wrap.
-			if (80 < set_column + title_length + (81 > title_length + w_data_o.length0 ? w_data_o.length0 : 0)) {
+			if (z.X_MAX < set_column + title_length + (81 > title_length + w_data_o.length0 ? w_data_o.length0 : 0)) {
 				set_line++;
 				set_column = 1;
 			}
 			display(set_title_s, set_line, set_column, title_length, 'N');
 			set_column += title_length;
-			if (80 < set_column + w_data_o.length0) {
+			if (z.X_MAX < set_column + w_data_o.length0) {
 				set_line++;
 				set_column = 1;
 			}
@@ -2506,7 +2503,7 @@ public class ic_program {
 				for (; form_line < form_start && form_a.Count > form_line; form_line++) {
 					form_s = ((string)form_a[form_line]).Replace('@', ' ');
 					z.edit(ref form_s, form_s);
-					display(form_s, line_start + form_line, 1, 80, 'N');
+					display(form_s, line_start + form_line, 1, z.X_MAX, 'N');
 				}
 				if (0 == line_occurs) {
 					line_occurs = 1;
@@ -2519,7 +2516,7 @@ public class ic_program {
 					for (; work2 < line_offset && form_a.Count > form_line; work2++, form_line++) {
 						form_s = ((string)form_a[form_line]).Replace('@', ' ');
 						z.edit(ref form_s, form_s);
-						display(form_s, data_line + work2, 1, 80, 'N');
+						display(form_s, data_line + work2, 1, z.X_MAX, 'N');
 					}
 					cnt++;
 					data_line += line_offset;
@@ -3036,7 +3033,6 @@ public class ic_program {
 	/// i_i is the wanted first visible record, 1-based.
 	/// </summary>
 	public void scroll_y(int i_i, int i_sw) {
-		int value;
 		if (0 == z.sc_o.ybar_o.Maximum) {
 			return;
 		}
@@ -3062,8 +3058,8 @@ public class ic_program {
 		// sw_y_scroll 1 shifts a form taller than the desktop. Otherwise the list is repaged from
 		// sql0_a.
 		if (1 == sw_y_scroll) {
-			z.sc_o.ybar_o.Value = value = start;
-			scroll_y_offset = value;
+			z.sc_o.ybar_o.Value = start;
+			scroll_y_offset = start;
 			z.sw_refresh = 1;
 		} else {
 			if (0 != i_sw) {
@@ -3353,7 +3349,7 @@ public class ic_program {
 		int hex_value = 0;
 		string target_s, target_value_s, column_s;
 		int column_pos;
-		int alias1, alias2, alias3, alias4;
+		int alias_sharp, alias_at, alias_ast, alias_amp;
 		string op_s, like_type_s;
 		string dot_name_s;
 		char check_type_c;
@@ -4239,15 +4235,15 @@ public class ic_program {
 						z.err_s = "set count[" + pos + "]";
 						return 1;
 					}
-					alias1 = alias2 = alias3 = alias4 = 0;
-					z.x_s = z.alias(ref alias1, ref alias2, ref alias3, ref alias4, ((ic_data)set_a[pos]).alias_s);
-					if (0 != alias1) {
+					alias_sharp = alias_at = alias_ast = alias_amp = 0;
+					z.x_s = z.alias(ref alias_sharp, ref alias_at, ref alias_ast, ref alias_amp, ((ic_data)set_a[pos]).alias_s);
+					if (0 != alias_sharp) {
 						z.x_s = table_alias_s;
 					}
-					if (0 != alias3) {
+					if (0 != alias_ast) {
 						value_s = " ";
 						goto L16;
-					} else if (0 != alias2) {
+					} else if (0 != alias_at) {
 						if ("" == ((ic_data)set_a[pos]).where_s) {
 							value_s = " ";
 						} else {
@@ -4291,9 +4287,9 @@ public class ic_program {
 						return 1;
 					}
 					dot_name_s = z.dot_string(((ic_data)data_a[pos]).name_s).Trim();
-					alias1 = alias2 = alias3 = alias4 = 0;
-					z.x_s = z.alias(ref alias1, ref alias2, ref alias3, ref alias4, ((ic_data)data_a[pos]).alias_s);
-					if ("" == z.x_s || 0 != alias3 || 0 == alias4) {
+					alias_sharp = alias_at = alias_ast = alias_amp = 0;
+					z.x_s = z.alias(ref alias_sharp, ref alias_at, ref alias_ast, ref alias_amp, ((ic_data)data_a[pos]).alias_s);
+					if ("" == z.x_s || 0 != alias_ast || 0 == alias_amp) {
 						value_s = "";
 						goto L16;
 					}
@@ -4581,7 +4577,7 @@ public class ic_program {
 	/// first screen it returns 0 with an empty value, so $ names resolve to blank there instead of
 	/// failing.
 	/// </summary>
-	private int old_data(ref ic_data i_o, ref string o_s, ref char o_type_c, string i_name_s) {
+	private int old_data(ref ic_data o_data_o, ref string o_s, ref char o_type_c, string i_name_s) {
 		o_s = "";
 		o_type_c = ' ';
 		if (i_name_s.Length > 0) {
@@ -4589,13 +4585,13 @@ public class ic_program {
 				return 0;
 			}
 			for (int cnt = z.program_list_o.a.Count - 2; !(0 > cnt); cnt--) {
-				if (0 == set_data(ref i_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).data_a)) {
+				if (0 == set_data(ref o_data_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).data_a)) {
 					goto L2;
-				} else if (0 == set_data(ref i_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).set_a)) {
+				} else if (0 == set_data(ref o_data_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).set_a)) {
 					goto L2;
-				} else if (0 == set_data(ref i_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).work_a)) {
+				} else if (0 == set_data(ref o_data_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).work_a)) {
 					goto L2;
-				} else if (0 == set_data(ref i_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).table_a)) {
+				} else if (0 == set_data(ref o_data_o, ref o_s, ref o_type_c, i_name_s, ((ic_program)z.program_list_o.a[cnt]).table_a)) {
 					goto L2;
 				}
 			}
@@ -4721,7 +4717,7 @@ public class ic_program {
 		sql_column_cnt_ix = new int[5];
 		sw_sql_ix = new int[5];
 		program_s = "";
-		w_data_dummy_s = "";
+		same_name_kind_s = "";
 		wmi_s = "";
 		code_s = "1";
 		date_s = "";
@@ -4837,22 +4833,22 @@ public class ic_program {
 				+ ",ZZZZ_USE_COMPUTER=" + z.sql_char(z.computer_s);
 		string saved_pwd_s;
 		ic_sql sql_o = z.sql_o;
-		string[] db_s_string;
+		string[] sql_sx;
 		if (1 == i_sw) {
 		} else {
-			db_s_string = new string[11];
-			db_s_string[0] = "SELECT ZZZZ_PASSWORD,ZZZZ_SECURITY_MARK,ZZZZ_PERSON_NAME,ZZZZ_PERMISSION,CASE WHEN ZZZZ_BEGIN_DATE>";
-			db_s_string[1] = z.db_o.date8_select_s;
-			db_s_string[2] = " THEN ZZZZ_BEGIN_DATE  WHEN ZZZZ_END_DATE!=' ' AND ZZZZ_END_DATE<";
-			db_s_string[3] = z.db_o.date8_select_s;
-			db_s_string[4] = " THEN ZZZZ_END_DATE WHEN ZZZZ_PASSWORD_LIMIT_DATE!=' ' AND ZZZZ_PASSWORD_LIMIT_DATE<";
-			db_s_string[5] = z.db_o.date8_select_s;
-			db_s_string[6] = " THEN 'LIMIT' ELSE ' ' END,ZZZZ_ERROR_COUNT FROM ";
-			db_s_string[7] = z.sql_o.m_real_dbo_zzzz();
-			db_s_string[8] = "_I_SECURITY_TABLE WHERE ZZZZ_PERSON=";
-			db_s_string[9] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-			db_s_string[10] = " AND ZZZZ_SECURITY_MARK IN(' ','ADMIN') AND Z_CANCEL IS NULL";
-			if (0 != sql_o.sql_dbo_zzzz(string.Concat(db_s_string))) {
+			sql_sx = new string[11];
+			sql_sx[0] = "SELECT ZZZZ_PASSWORD,ZZZZ_SECURITY_MARK,ZZZZ_PERSON_NAME,ZZZZ_PERMISSION,CASE WHEN ZZZZ_BEGIN_DATE>";
+			sql_sx[1] = z.db_o.date8_select_s;
+			sql_sx[2] = " THEN ZZZZ_BEGIN_DATE  WHEN ZZZZ_END_DATE!=' ' AND ZZZZ_END_DATE<";
+			sql_sx[3] = z.db_o.date8_select_s;
+			sql_sx[4] = " THEN ZZZZ_END_DATE WHEN ZZZZ_PASSWORD_LIMIT_DATE!=' ' AND ZZZZ_PASSWORD_LIMIT_DATE<";
+			sql_sx[5] = z.db_o.date8_select_s;
+			sql_sx[6] = " THEN 'LIMIT' ELSE ' ' END,ZZZZ_ERROR_COUNT FROM ";
+			sql_sx[7] = z.sql_o.m_real_dbo_zzzz();
+			sql_sx[8] = "_I_SECURITY_TABLE WHERE ZZZZ_PERSON=";
+			sql_sx[9] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+			sql_sx[10] = " AND ZZZZ_SECURITY_MARK IN(' ','ADMIN') AND Z_CANCEL IS NULL";
+			if (0 != sql_o.sql_dbo_zzzz(string.Concat(sql_sx))) {
 				goto L1;
 			}
 			// Exactly one active row must match the person. Column 4 is non-empty when the account
@@ -4895,14 +4891,14 @@ public class ic_program {
 				// A wrong password adds one to the stored count while it is below 5, and the
 				// screen shows n/5.
 				if (error_cnt < 5) {
-					db_s_string = new string[6];
-					db_s_string[0] = "UPDATE ";
-					db_s_string[1] = z.sql_o.m_real_dbo_zzzz();
-					db_s_string[2] = "_I_SECURITY_TABLE SET ";
-					db_s_string[3] = use_s;
-					db_s_string[4] = ",ZZZZ_ERROR_COUNT=ZZZZ_ERROR_COUNT+1 WHERE ZZZZ_PERSON=";
-					db_s_string[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-					sql_o.sql_dbo_zzzz(string.Concat(db_s_string));
+					sql_sx = new string[6];
+					sql_sx[0] = "UPDATE ";
+					sql_sx[1] = z.sql_o.m_real_dbo_zzzz();
+					sql_sx[2] = "_I_SECURITY_TABLE SET ";
+					sql_sx[3] = use_s;
+					sql_sx[4] = ",ZZZZ_ERROR_COUNT=ZZZZ_ERROR_COUNT+1 WHERE ZZZZ_PERSON=";
+					sql_sx[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+					sql_o.sql_dbo_zzzz(string.Concat(sql_sx));
 				}
 				error_cnt++;
 				display("" + error_cnt + "/5", 2, 6 + ((ic_data)z.security_a[PASSWORD]).column + z.txt_password_cnt, 3, error_cnt < 5 ? 'N' : 'R');
@@ -4935,18 +4931,18 @@ public class ic_program {
 		} else if (z.SECURITY_ADMIN == z.sw_security &&
 				("ZZZZ" == z.menu_permission_s || z.menu_permission_s == z.permission_s)) {
 		} else {
-			db_s_string = new string[10];
-			db_s_string[0] = "SELECT CASE WHEN ZZZZ_BEGIN_DATE>";
-			db_s_string[1] = z.db_o.date8_select_s;
-			db_s_string[2] = " THEN ZZZZ_BEGIN_DATE  WHEN ZZZZ_END_DATE!=' ' AND ZZZZ_END_DATE<";
-			db_s_string[3] = z.db_o.date8_select_s;
-			db_s_string[4] = " THEN ZZZZ_END_DATE ELSE ' ' END FROM ";
-			db_s_string[5] = z.sql_o.m_real_dbo_zzzz();
-			db_s_string[6] = "_I_SECURITY_JOB_TABLE WHERE ZZZZ_PERSON=";
-			db_s_string[7] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-			db_s_string[8] = " AND ZZZZ_JOB=" + z.sql_char(z.job_s);
-			db_s_string[9] = " AND Z_CANCEL is NULL ";
-			if (0 != sql_o.sql_dbo_zzzz(string.Concat(db_s_string))) {
+			sql_sx = new string[10];
+			sql_sx[0] = "SELECT CASE WHEN ZZZZ_BEGIN_DATE>";
+			sql_sx[1] = z.db_o.date8_select_s;
+			sql_sx[2] = " THEN ZZZZ_BEGIN_DATE  WHEN ZZZZ_END_DATE!=' ' AND ZZZZ_END_DATE<";
+			sql_sx[3] = z.db_o.date8_select_s;
+			sql_sx[4] = " THEN ZZZZ_END_DATE ELSE ' ' END FROM ";
+			sql_sx[5] = z.sql_o.m_real_dbo_zzzz();
+			sql_sx[6] = "_I_SECURITY_JOB_TABLE WHERE ZZZZ_PERSON=";
+			sql_sx[7] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+			sql_sx[8] = " AND ZZZZ_JOB=" + z.sql_char(z.job_s);
+			sql_sx[9] = " AND Z_CANCEL is NULL ";
+			if (0 != sql_o.sql_dbo_zzzz(string.Concat(sql_sx))) {
 				goto L1;
 			}
 			if (1 <= z.db_record_cnt) {
@@ -4955,31 +4951,31 @@ public class ic_program {
 							2, 10 + ((ic_data)z.security_a[PASSWORD]).column + z.txt_password_cnt, 17, 'R');
 					goto L1;
 				}
-				db_s_string = new string[7];
-				db_s_string[0] = "UPDATE ";
-				db_s_string[1] = z.sql_o.m_real_dbo_zzzz();
-				db_s_string[2] = "_I_SECURITY_JOB_TABLE SET ";
-				db_s_string[3] = use_s;
-				db_s_string[4] = "  WHERE ZZZZ_PERSON=";
-				db_s_string[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-				db_s_string[6] = " AND ZZZZ_JOB=" + z.sql_char(z.job_s);
-				sql_o.sql_dbo_zzzz(string.Concat(db_s_string));
+				sql_sx = new string[7];
+				sql_sx[0] = "UPDATE ";
+				sql_sx[1] = z.sql_o.m_real_dbo_zzzz();
+				sql_sx[2] = "_I_SECURITY_JOB_TABLE SET ";
+				sql_sx[3] = use_s;
+				sql_sx[4] = "  WHERE ZZZZ_PERSON=";
+				sql_sx[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+				sql_sx[6] = " AND ZZZZ_JOB=" + z.sql_char(z.job_s);
+				sql_o.sql_dbo_zzzz(string.Concat(sql_sx));
 				goto L2;
 			}
-			db_s_string = new string[12];
-			db_s_string[0] = "SELECT CASE WHEN ZZZZ_BEGIN_DATE>";
-			db_s_string[1] = z.db_o.date8_select_s;
-			db_s_string[2] = " THEN ZZZZ_BEGIN_DATE  WHEN ZZZZ_END_DATE!=' ' AND ZZZZ_END_DATE<";
-			db_s_string[3] = z.db_o.date8_select_s;
-			db_s_string[4] = " THEN ZZZZ_END_DATE ELSE ' ' END,G2.ZZZZ_GROUP FROM ";
-			db_s_string[5] = z.sql_o.m_real_dbo_zzzz();
-			db_s_string[6] = "_I_SECURITY_G_TABLE G2,";
-			db_s_string[7] = z.sql_o.m_real_dbo_zzzz();
-			db_s_string[8] = "_I_SECURITY_G_JOB_TABLE G3 WHERE ZZZZ_PERSON=";
-			db_s_string[9] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-			db_s_string[10] = " AND ZZZZ_JOB=" + z.sql_char(z.job_s);
-			db_s_string[11] = " AND G2.ZZZZ_GROUP=G3.ZZZZ_GROUP AND G2.Z_CANCEL IS NULL AND G3.Z_CANCEL IS NULL ORDER BY 1";
-			if (0 != sql_o.sql_dbo_zzzz(string.Concat(db_s_string))) {
+			sql_sx = new string[12];
+			sql_sx[0] = "SELECT CASE WHEN ZZZZ_BEGIN_DATE>";
+			sql_sx[1] = z.db_o.date8_select_s;
+			sql_sx[2] = " THEN ZZZZ_BEGIN_DATE  WHEN ZZZZ_END_DATE!=' ' AND ZZZZ_END_DATE<";
+			sql_sx[3] = z.db_o.date8_select_s;
+			sql_sx[4] = " THEN ZZZZ_END_DATE ELSE ' ' END,G2.ZZZZ_GROUP FROM ";
+			sql_sx[5] = z.sql_o.m_real_dbo_zzzz();
+			sql_sx[6] = "_I_SECURITY_G_TABLE G2,";
+			sql_sx[7] = z.sql_o.m_real_dbo_zzzz();
+			sql_sx[8] = "_I_SECURITY_G_JOB_TABLE G3 WHERE ZZZZ_PERSON=";
+			sql_sx[9] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+			sql_sx[10] = " AND ZZZZ_JOB=" + z.sql_char(z.job_s);
+			sql_sx[11] = " AND G2.ZZZZ_GROUP=G3.ZZZZ_GROUP AND G2.Z_CANCEL IS NULL AND G3.Z_CANCEL IS NULL ORDER BY 1";
+			if (0 != sql_o.sql_dbo_zzzz(string.Concat(sql_sx))) {
 				goto L1;
 			}
 			if (1 > z.db_record_cnt) {
@@ -4990,28 +4986,28 @@ public class ic_program {
 						2, 10 + ((ic_data)z.security_a[PASSWORD]).column + z.txt_password_cnt, 17, 'R');
 				goto L1;
 			}
-			db_s_string = new string[8];
-			db_s_string[0] = "UPDATE ";
-			db_s_string[1] = z.sql_o.m_real_dbo_zzzz();
-			db_s_string[2] = "_I_SECURITY_G_TABLE SET ";
-			db_s_string[3] = use_s;
-			db_s_string[4] = " WHERE ZZZZ_PERSON=";
-			db_s_string[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-			db_s_string[6] = " AND ZZZZ_GROUP=";
-			db_s_string[7] = z.sql_char((string)z.sql_o.sql_a[1]);
-			sql_o.sql_dbo_zzzz(string.Concat(db_s_string));
+			sql_sx = new string[8];
+			sql_sx[0] = "UPDATE ";
+			sql_sx[1] = z.sql_o.m_real_dbo_zzzz();
+			sql_sx[2] = "_I_SECURITY_G_TABLE SET ";
+			sql_sx[3] = use_s;
+			sql_sx[4] = " WHERE ZZZZ_PERSON=";
+			sql_sx[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+			sql_sx[6] = " AND ZZZZ_GROUP=";
+			sql_sx[7] = z.sql_char((string)z.sql_o.sql_a[1]);
+			sql_o.sql_dbo_zzzz(string.Concat(sql_sx));
 		}
 		// Only reached after a successful check: the error count goes back to 0 and the login
 		// prompt's line 2 is cleared.
 		L2:
-		db_s_string = new string[6];
-		db_s_string[0] = "UPDATE ";
-		db_s_string[1] = z.sql_o.m_real_dbo_zzzz();
-		db_s_string[2] = "_I_SECURITY_TABLE SET ";
-		db_s_string[3] = use_s;
-		db_s_string[4] = ",ZZZZ_ERROR_COUNT=0 WHERE ZZZZ_PERSON=";
-		db_s_string[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
-		sql_o.sql_dbo_zzzz(string.Concat(db_s_string));
+		sql_sx = new string[6];
+		sql_sx[0] = "UPDATE ";
+		sql_sx[1] = z.sql_o.m_real_dbo_zzzz();
+		sql_sx[2] = "_I_SECURITY_TABLE SET ";
+		sql_sx[3] = use_s;
+		sql_sx[4] = ",ZZZZ_ERROR_COUNT=0 WHERE ZZZZ_PERSON=";
+		sql_sx[5] = z.sql_char(((ic_data)z.security_a[PERSON]).data_s);
+		sql_o.sql_dbo_zzzz(string.Concat(sql_sx));
 		paint_list_o.remove(2);
 		return 0;
 		L1:
