@@ -153,7 +153,7 @@ public class ic_section
         return (z.sql_o.sql_usr(s,usr_s));
     }
     /* -------------------- prog_edit1 -------------------- */
-    int prog_edit1(ref string o_s, ref string o_org_s, Boolean i_b)
+    int prog_edit1(ref string o_s, ref string o_org_s, Boolean i_lower_b)
 
     {
         int i = 0;
@@ -162,7 +162,7 @@ public class ic_section
         o_s = "";
         if (0 == (i = z.prog_word(ref o_org_s, "}")))
         {
-            i = z.edit(ref o_s, i_b ? o_org_s.ToLower() : o_org_s);
+            i = z.edit(ref o_s, i_lower_b ? o_org_s.ToLower() : o_org_s);
         }
         edit_s = o_s;
         return (i);
@@ -327,8 +327,8 @@ public class ic_section
     /* -------------------- section_link -------------------- */
     public int section(string i_kind_s,ic_data i_data_o)
     {
-        ArrayList  cmd_ax  = new ArrayList(), line_ax = new ArrayList();
-        ArrayList  type_ax = new ArrayList(), data_ax = new ArrayList(), sql1_a = null;
+        ArrayList  tag_ax  = new ArrayList(), line_ax = new ArrayList();
+        ArrayList  type_ax = new ArrayList(), data_ax = new ArrayList(), sql_a = null;
         string     section_s, word_s = "", name_s = "", name2_s = "", value_s = "", result_s = "", attr_s = "";
         string     left_s = "", right_s = "", level_s = "", cond_s = "", err_save_s = "";
         string     send1_s = "", send2_s = "", names_s = "", values_s = "", row_s = "", sep_s = "";
@@ -338,7 +338,7 @@ public class ic_section
         object     reg_o;
         int        i = 0, j = 0, k = 0, ret = 0, if_sw = 0, tag_sw = 0;
         int        reserv_no = 0, set_err = 0, password_ok = 0, kind_no = 0, not_sw = 0;
-        int        sw_gt = 0, sw_eq = 0, sw_lt = 0, sql_no = 0, column_t = 0, port = 0;
+        int        sw_gt = 0, sw_eq = 0, sw_lt = 0, sql_no = 0, column_cnt = 0, port = 0;
         int        quote = 0, in_word = 0, found = 0, width = 0, ptr = 0, form_max = 0;
 
      /* ---------- return  0 OK   1 NG   9 NG ---------- */
@@ -415,7 +415,7 @@ public class ic_section
         if (0 == tag_sw)
         {
             i = z.prog;
-            cmd_ax.Clear();
+            tag_ax.Clear();
             line_ax.Clear();
             z.prog = 0;
             while (0 == z.prog_word(ref cmd_s, "{}:;*"))
@@ -424,7 +424,7 @@ public class ic_section
                 {
                     if ("" != cmd_s)
                     {
-                        cmd_ax.Add(cmd_s.ToUpper());
+                        tag_ax.Add(cmd_s.ToUpper());
                         line_ax.Add(z.prog);
                     }
                     else
@@ -1060,9 +1060,9 @@ public class ic_section
                              if (0 != if_sw) goto NEXT_PROGRAM;
                                /* ---------- JUMP ---------- */
                              opt1_s = opt1_s.ToUpper();
-                             for (i = 0; i < cmd_ax.Count; i++)
+                             for (i = 0; i < tag_ax.Count; i++)
                              {
-                                     if (opt1_s == (string)cmd_ax[i]
+                                     if (opt1_s == (string)tag_ax[i]
                                      && (int)line_ax[i] > z.prog)
                                      {
                                           z.prog = (int)line_ax[i];
@@ -1078,9 +1078,9 @@ public class ic_section
                              if ("" == opt1_s) {z.err_s="BACK TAG SPACE"; goto COMMAND_ERR;}
                              if (0 != if_sw) goto NEXT_PROGRAM;
                              opt1_s = opt1_s.ToUpper();
-                             for (i = cmd_ax.Count - 1; 0 <= i; i--)
+                             for (i = tag_ax.Count - 1; 0 <= i; i--)
                              {
-                                     if (opt1_s == (string)cmd_ax[i]
+                                     if (opt1_s == (string)tag_ax[i]
                                      && (int)line_ax[i] < z.prog)
                                      {
                                           z.prog = (int)line_ax[i];
@@ -1120,7 +1120,7 @@ public class ic_section
                                    i = Convert.ToInt32(opt1_s.Substring(i));
                                    if ('+' == opt1_s[0])
                                    {
-                                            if (1 != i) goto BAD_NUMVER_JOB;
+                                            if (1 != i) goto BAD_NUMBER_JOB;
                                             z.sw_program = -2;
                                             goto SECTION_OK;
                                    }
@@ -1131,11 +1131,11 @@ public class ic_section
                                    }
                                    else
                                    {
-                                             if (i > z.program_list_o.a.Count) goto BAD_NUMVER_JOB;
+                                             if (i > z.program_list_o.a.Count) goto BAD_NUMBER_JOB;
                                              z.sw_program = i;
                                    }
                                    goto SECTION_OK;
-                                   BAD_NUMVER_JOB :
+                                   BAD_NUMBER_JOB :
                                    z.err_s = "EXIT NUMBER [" + i + "]";
                              }
                              catch (Exception )
@@ -1182,7 +1182,7 @@ public class ic_section
                              if ('M' == z.program_c) goto NOT_USE;
                              if (0 != if_sw) goto NEXT_PROGRAM;
                              sql_no = 1;
-                             sql1_a = z.program_o.sql1_a;
+                             sql_a = z.program_o.sql1_a;
                              goto SQL1_SQL;
 
                     case "SQL1_MENU":
@@ -1256,10 +1256,10 @@ public class ic_section
                                    + " AND Z_CANCEL IS NULL ORDER BY 2,3,4";
                              opt1_s = result_s;
                              sql_no = 1;
-                             sql1_a = z.program_o.sql1_a;
+                             sql_a = z.program_o.sql1_a;
                              z.program_o.sw_sql_ix[sql_no] = 1;
                              z.program_o.sql_cnt_ix[sql_no] = 0;
-                             ret = z.sql_o.sql_dbo_zzzz(sql1_a, opt1_s);
+                             ret = z.sql_o.sql_dbo_zzzz(sql_a, opt1_s);
                              z.program_o.sql_record_cnt_ix[sql_no] = z.db_record_cnt;
                              z.program_o.sql_column_cnt_ix[sql_no] = z.db_column_cnt;
                              goto RESULT_CHECK;
@@ -1274,7 +1274,7 @@ public class ic_section
                              if (0 != if_sw) goto NEXT_PROGRAM;
                              if (1 != z.program_o.sw_sql_ix[1]) goto SQL_NG;
                              sql_no = 1;
-                             sql1_a = z.program_o.sql1_a;
+                             sql_a = z.program_o.sql1_a;
                              goto SQL1_NEXT;
                     /* --------------------------- 14--------------------------*/
                     /* SQL2{SQL}                                              */
@@ -1283,7 +1283,7 @@ public class ic_section
                              if ('M' == z.program_c) goto NOT_USE;
                              if (0 != if_sw) goto NEXT_PROGRAM;
                              sql_no = 2;
-                             sql1_a = z.program_o.sql2_a;
+                             sql_a = z.program_o.sql2_a;
                              goto SQL1_SQL;
                     case "SQL2_FIRST":
                              z.program_o.sw_text = 0;
@@ -1295,7 +1295,7 @@ public class ic_section
                              if (0 != if_sw) goto NEXT_PROGRAM;
                              if (1 != z.program_o.sw_sql_ix[2]) goto SQL_NG;
                              sql_no = 2;
-                             sql1_a = z.program_o.sql2_a;
+                             sql_a = z.program_o.sql2_a;
                              goto SQL1_NEXT;
                     /* --------------------------- 16--------------------------*/
                     /* DROP_TABLE{TABLE_NAME}                                 */
@@ -1792,7 +1792,7 @@ public class ic_section
                                   if ("" == z.db_error_s) goto DB_ERROR_TRACE;
                                   goto COMMAND_ERR;
                              }
-                             sql1_a = z.program_o.sql3_a;
+                             sql_a = z.program_o.sql3_a;
                              sql_no = 3;
                              edit_s = opt1_s;
                              goto SQL1_NEXT_COMMON;
@@ -2613,7 +2613,7 @@ public class ic_section
         z.sql_limit = z.program_o.sql_limit_org;
         z.program_o.sql_limit_org = 0;
         z.program_o.sql_cnt_ix[sql_no] = 0;
-        ret = z.sql_o.sql_usr(sql1_a ,opt1_s,usr_s);
+        ret = z.sql_o.sql_usr(sql_a ,opt1_s,usr_s);
         z.program_o.sql_record_cnt_ix[sql_no] = z.db_record_cnt;
         z.program_o.sql_column_cnt_ix[sql_no] = z.db_column_cnt;
         goto RESULT_CHECK;
@@ -2621,25 +2621,25 @@ public class ic_section
         SQL1_NEXT_COMMON :
         z.program_o.sql_cnt_ix[sql_no] = 0;
         SQL1_NEXT :
-        column_t = 0;
+        column_cnt = 0;
         do
         {
-            if (sql1_a.Count <= z.program_o.sql_cnt_ix[sql_no])
+            if (sql_a.Count <= z.program_o.sql_cnt_ix[sql_no])
             {
                 z.err_s = (string)z.lang_a[z.txt_not_found];
                 goto NEXT_PROGRAM;
             }
             if (0 != edit_word(ref word_s,",}")) goto COMMAND_ERR;
             if ("" != word_s && 0 != set_name(ref w_data_o,ref w_kind_s, word_s)) goto COMMAND_ERR;
-            column_t++;
-            if (   sql1_a.Count   <= z.program_o.sql_cnt_ix[sql_no]
-                || column_t > z.program_o.sql_column_cnt_ix[sql_no]) value_s = "" ;
-            else  value_s = (string)sql1_a[z.program_o.sql_cnt_ix[sql_no]++];
+            column_cnt++;
+            if (   sql_a.Count   <= z.program_o.sql_cnt_ix[sql_no]
+                || column_cnt > z.program_o.sql_column_cnt_ix[sql_no]) value_s = "" ;
+            else  value_s = (string)sql_a[z.program_o.sql_cnt_ix[sql_no]++];
             if ("" != word_s && 0 != w_data_set(value_s)) goto COMMAND_ERR;
         } while (',' == edit_c);
-        if (column_t < z.program_o.sql_column_cnt_ix[sql_no])
+        if (column_cnt < z.program_o.sql_column_cnt_ix[sql_no])
         {
-            z.program_o.sql_cnt_ix[sql_no] += z.program_o.sql_column_cnt_ix[sql_no] - column_t;
+            z.program_o.sql_cnt_ix[sql_no] += z.program_o.sql_column_cnt_ix[sql_no] - column_cnt;
         }
         goto NEXT_PROGRAM_SKIP;
 
@@ -2822,15 +2822,15 @@ public class ic_section
         } while (true);
     }
     /* -------------------- read -------------------- */
-    int read(ic_read read_o)
+    int read(ic_read i_read_o)
     {
         string  t = "", v = ""; int  i;
         int     j = 0;
 
         ArrayList  data_ax = new ArrayList();
 
-        if      (0 != (i = read_o.read())) return (1 == i ? 1: 5);
-        z.csv_in(data_ax, read_o.data_s, read_o.file_s);
+        if      (0 != (i = i_read_o.read())) return (1 == i ? 1: 5);
+        z.csv_in(data_ax, i_read_o.data_s, i_read_o.file_s);
 
         do
         {
@@ -2850,9 +2850,9 @@ public class ic_section
     /*-------------------- replace -------------------- */
     int replace()
     {
-        string[] kx, vx;
-        string  kind_s, table_s;
-        string  s = "", t = "";
+        string[] keys_sx, datas_sx;
+        string  sql_s, sep_s;
+        string  where_s = "", read_where_s = "";
         int     i = 0;
 
         if     ("" == opt1_s)
@@ -2870,10 +2870,10 @@ public class ic_section
             z.err_s = "KEYS NAME IS NULL";
             return (1);
         }
-        kx = opt3_s.Split(',');
-        vx = opt4_s.Split(',');
-        if ("" != opt5_s) s = " AND (" + opt5_s + ")";
-        if ("" != opt6_s) t = " AND (" + opt6_s + ")";
+        keys_sx = opt3_s.Split(',');
+        datas_sx = opt4_s.Split(',');
+        if ("" != opt5_s) where_s = " AND (" + opt5_s + ")";
+        if ("" != opt6_s) read_where_s = " AND (" + opt6_s + ")";
 
         if (z.equal(cmd2_s,"REPLACE_PART2","REPLACE_PART_ADD","REPLACE_PART_ADD2"
                           ,"REPLACE_PART_CHANGE","REPLACE_PART_CHANGE2")
@@ -2881,100 +2881,100 @@ public class ic_section
         { }
         else
         {
-            kind_s  = "UPDATE " + ("M" == z.db_s ? "" : (opt1_s + " ")) + ("P" == z.db_s ? "" : "O ")
+            sql_s  = "UPDATE " + ("M" == z.db_s ? "" : (opt1_s + " ")) + ("P" == z.db_s ? "" : "O ")
                     + " SET " + z.z_update("CANCEL", "")
                     + ("M" == z.db_s ? (" FROM " + opt1_s + " O") : "")
                     + " WHERE" + (z.equal(cmd2_s,"REPLACE_ALL","REPLACE_ALL2") ? " NOT" : "")
-                    + " EXISTS(SELECT " + kx[0] + " FROM " + opt2_s +" I";
-            table_s = " WHERE ";
-            foreach (string w_s in kx)
+                    + " EXISTS(SELECT " + keys_sx[0] + " FROM " + opt2_s +" I";
+            sep_s = " WHERE ";
+            foreach (string w_s in keys_sx)
                 {
-                    kind_s  = kind_s + table_s + z.program_o.o_o_s + w_s + "=I." + w_s;
-                    table_s = " AND ";
+                    sql_s  = sql_s + sep_s + z.program_o.o_o_s + w_s + "=I." + w_s;
+                    sep_s = " AND ";
                 }
-            if      (z.equal(cmd2_s, "REPLACE_PART", "REPLACE_PART_CANCEL")) kind_s = kind_s + " AND I.Z_CANCEL IS NOT NULL";
-            else if ("REPLACE_ALL" == cmd2_s)                                kind_s = kind_s + " AND I.Z_CANCEL IS NULL";
+            if      (z.equal(cmd2_s, "REPLACE_PART", "REPLACE_PART_CANCEL")) sql_s = sql_s + " AND I.Z_CANCEL IS NOT NULL";
+            else if ("REPLACE_ALL" == cmd2_s)                                sql_s = sql_s + " AND I.Z_CANCEL IS NULL";
 
-            kind_s  = kind_s + t + ")AND " + z.program_o.o_o_s + "Z_CANCEL IS NULL" + s;
-            if (0 !=  (i = z.sql_o.sql_usr(kind_s, usr_s))) return (i);
+            sql_s  = sql_s + read_where_s + ")AND " + z.program_o.o_o_s + "Z_CANCEL IS NULL" + where_s;
+            if (0 !=  (i = z.sql_o.sql_usr(sql_s, usr_s))) return (i);
             if ("REPLACE_PART_CANCEL" == cmd2_s) return (i);
         }
-        kind_s = "UPDATE " + ("M" == z.db_s ? "" : (opt1_s + " "))
+        sql_s = "UPDATE " + ("M" == z.db_s ? "" : (opt1_s + " "))
                + ("P" == z.db_s ? "" : "O ") + "SET ";
         if (z.equal(z.db_s, "M", "P"))
         {
-            kind_s += z.z_update("ADD_CHANGE", z.program_o.o_o_s);
+            sql_s += z.z_update("ADD_CHANGE", z.program_o.o_o_s);
             if ("" != opt4_s.Trim())
-                foreach (string w_s in vx)
+                foreach (string w_s in datas_sx)
                 {
-                    kind_s = kind_s + "," + w_s + "=I." + w_s;
+                    sql_s = sql_s + "," + w_s + "=I." + w_s;
                 }
-            table_s  = " FROM " + ("P" == z.db_s ? "" : (opt1_s + " O,")) + opt2_s + " I WHERE ";
+            sep_s  = " FROM " + ("P" == z.db_s ? "" : (opt1_s + " O,")) + opt2_s + " I WHERE ";
         }
         else
         {
-            kind_s = kind_s + "(" + z.z_update("ADD_CHANGE1", z.program_o.o_o_s);
+            sql_s = sql_s + "(" + z.z_update("ADD_CHANGE1", z.program_o.o_o_s);
             if ("" != opt4_s.Trim())
-                foreach (string w_s in vx)
+                foreach (string w_s in datas_sx)
                 {
-                    kind_s = kind_s + "," + w_s;
+                    sql_s = sql_s + "," + w_s;
                 }
-            kind_s = kind_s + ")=(SELECT " + z.z_update("ADD_CHANGE2", z.program_o.o_o_s);
+            sql_s = sql_s + ")=(SELECT " + z.z_update("ADD_CHANGE2", z.program_o.o_o_s);
             if ("" != opt4_s.Trim())
-                foreach (string w_s in vx)
+                foreach (string w_s in datas_sx)
                 {
-                    kind_s = kind_s + ",I." + w_s;
+                    sql_s = sql_s + ",I." + w_s;
                 }
-            table_s  = " FROM " + opt2_s + " I WHERE ";
-            foreach (string w_s in kx)
+            sep_s  = " FROM " + opt2_s + " I WHERE ";
+            foreach (string w_s in keys_sx)
             {
-                kind_s = kind_s + table_s + z.program_o.o_o_s + w_s + "=I." + w_s;
-                table_s = " AND ";
+                sql_s = sql_s + sep_s + z.program_o.o_o_s + w_s + "=I." + w_s;
+                sep_s = " AND ";
             }
-            table_s = t + ") WHERE EXISTS(SELECT 'X' FROM " + opt2_s + " I WHERE ";
+            sep_s = read_where_s + ") WHERE EXISTS(SELECT 'X' FROM " + opt2_s + " I WHERE ";
         }
-        foreach (string w_s in kx)
+        foreach (string w_s in keys_sx)
         {
-            kind_s = kind_s + table_s + z.program_o.o_o_s + w_s + "=I." + w_s;
-            table_s = " AND ";
+            sql_s = sql_s + sep_s + z.program_o.o_o_s + w_s + "=I." + w_s;
+            sep_s = " AND ";
         }
         if ("" != opt4_s.Trim())
         {
-            table_s = " AND(";
-            foreach (string w_s in vx)
+            sep_s = " AND(";
+            foreach (string w_s in datas_sx)
             {
-                kind_s = kind_s + table_s + z.program_o.o_o_s + w_s + "<>"
+                sql_s = sql_s + sep_s + z.program_o.o_o_s + w_s + "<>"
                        + "I." + w_s
                        + " OR " + z.program_o.o_o_s + w_s + " IS NULL AND I." + w_s + " IS NOT NULL"
                        + " OR " + z.program_o.o_o_s + w_s + " IS NOT NULL AND I." + w_s + " IS NULL";
-                table_s = " OR ";
+                sep_s = " OR ";
             }
-            kind_s = kind_s + " OR " + z.program_o.o_o_s + "Z_CANCEL IS NOT NULL)";
+            sql_s = sql_s + " OR " + z.program_o.o_o_s + "Z_CANCEL IS NOT NULL)";
         }
-        else kind_s = kind_s + " AND " + z.program_o.o_o_s + "Z_CANCEL IS NOT NULL";
-        if (!cmd2_s.EndsWith("2")) kind_s = kind_s + " AND I.Z_CANCEL IS NULL";
-        kind_s = kind_s + t + (z.equal(z.db_s, "M", "P") ? "" : ")") + s;
+        else sql_s = sql_s + " AND " + z.program_o.o_o_s + "Z_CANCEL IS NOT NULL";
+        if (!cmd2_s.EndsWith("2")) sql_s = sql_s + " AND I.Z_CANCEL IS NULL";
+        sql_s = sql_s + read_where_s + (z.equal(z.db_s, "M", "P") ? "" : ")") + where_s;
 
-        if      (z.equal(cmd2_s, "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2")) kind_s = kind_s + " AND " + z.program_o.o_o_s + "Z_CANCEL IS NULL";
-        else if (z.equal(cmd2_s, "REPLACE_PART_ADD", "REPLACE_PART_ADD2"))       kind_s = kind_s + " AND " + z.program_o.o_o_s + "Z_CANCEL IS NOT NULL";
-        if (0 == (i = z.sql_o.sql_usr(kind_s, usr_s)))
+        if      (z.equal(cmd2_s, "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2")) sql_s = sql_s + " AND " + z.program_o.o_o_s + "Z_CANCEL IS NULL";
+        else if (z.equal(cmd2_s, "REPLACE_PART_ADD", "REPLACE_PART_ADD2"))       sql_s = sql_s + " AND " + z.program_o.o_o_s + "Z_CANCEL IS NOT NULL";
+        if (0 == (i = z.sql_o.sql_usr(sql_s, usr_s)))
         {
             if (z.equal(cmd2_s, "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2", "REPLACE_PART_CANCEL")) goto END;
-            kind_s = "INSERT INTO " + opt1_s + "(" + z.z_insert_name() + "," + opt3_s
+            sql_s = "INSERT INTO " + opt1_s + "(" + z.z_insert_name() + "," + opt3_s
                     + ("" == opt4_s ? "" : ("," + opt4_s)) + ")"
                     + "SELECT " + z.z_insert_value() + "," + opt3_s + ("" == opt4_s ? "" : ("," + opt4_s))
                     + " FROM " + opt2_s
-                    + " I WHERE NOT EXISTS(SELECT " + kx[0] + " FROM " + opt1_s;
-            table_s = ("P" == z.db_s ? "" : " O") + " WHERE ";
-            foreach (string w_s in kx)
+                    + " I WHERE NOT EXISTS(SELECT " + keys_sx[0] + " FROM " + opt1_s;
+            sep_s = ("P" == z.db_s ? "" : " O") + " WHERE ";
+            foreach (string w_s in keys_sx)
             {
-                kind_s = kind_s + table_s + z.program_o.o_o_s + w_s + "=I." + w_s;
-                table_s = " AND ";
+                sql_s = sql_s + sep_s + z.program_o.o_o_s + w_s + "=I." + w_s;
+                sep_s = " AND ";
             }
-            kind_s  = kind_s + ")";
-            if (!cmd2_s.EndsWith("2")) kind_s = kind_s + "AND I.Z_CANCEL IS NULL";
-            kind_s = kind_s + t;
-            if (0 != (i  = z.sql_o.sql_usr(kind_s, usr_s)))  return (i);
+            sql_s  = sql_s + ")";
+            if (!cmd2_s.EndsWith("2")) sql_s = sql_s + "AND I.Z_CANCEL IS NULL";
+            sql_s = sql_s + read_where_s;
+            if (0 != (i  = z.sql_o.sql_usr(sql_s, usr_s)))  return (i);
         }
 
         END :
@@ -3055,19 +3055,19 @@ public class ic_section
     /*-------------------- insert -------------------- */
     public int insert(string i_table_s, string i_datas_s)
     {
-        string[] datas_ax ;
+        string[] datas_sx ;
         string  s= "";
         int     i;
         ic_data data_o = new ic_data();
         string  name2_s = "";
 
         s = "INSERT INTO " + i_table_s + "(" + z.z_insert_name();
-        datas_ax = i_datas_s.Split(',');
-        for (i = 0; i < datas_ax.Length; i++) s = s + "," + z.dot_string(datas_ax[i]);
+        datas_sx = i_datas_s.Split(',');
+        for (i = 0; i < datas_sx.Length; i++) s = s + "," + z.dot_string(datas_sx[i]);
         s = s + ")VALUES(" + z.z_insert_value();
-        for (i = 0; i < datas_ax.Length; i++)
+        for (i = 0; i < datas_sx.Length; i++)
         {
-            if (0 != z.program_o.find_name(ref data_o,ref name2_s, datas_ax[i])) return 9;
+            if (0 != z.program_o.find_name(ref data_o,ref name2_s, datas_sx[i])) return 9;
             s = s + "," + z.sql_data(data_o, "");
         }
         s += ")";
