@@ -9,7 +9,7 @@ public class ic_listbox : System.Windows.Forms.Form
 {
     // Member variable
     ic_z z;
-    int col = 0;
+    int row_cnt = 0;
     int x;
     int xl;
     int y;
@@ -49,9 +49,9 @@ public class ic_listbox : System.Windows.Forms.Form
             this.listbox_key_up);
         ControlBox = false;
         // Listbox
-        this.Controls.Add((Control)this.listbox_o);
+        this.Controls.Add(this.listbox_o);
         this.ResumeLayout(false);
-        z.form_o.AddOwnedForm((System.Windows.Forms.Form)this);
+        z.form_o.AddOwnedForm(this);
     }
     // ************************************** listbox mouse down
     private void listbox_mouse_down(Object i_o, MouseEventArgs i_e)
@@ -227,7 +227,7 @@ public class ic_listbox : System.Windows.Forms.Form
         System.Windows.Forms.Keys i_keys_o)
     {
         int a, i;
-        string s_s = "";
+        string check_s = "";
         bool sw_select = false;
 
         clear();
@@ -239,18 +239,18 @@ public class ic_listbox : System.Windows.Forms.Form
         length_max_ix[0] = length_max_ix[1] = 0;
         // check2_s is expanded first. A non-empty result, or any field while now_kind_s is
         // "START", builds the list from it. Otherwise check1_s is used further down.
-        if (0 != z.edit(ref s_s, z.program_o.now_o.check2_s))
+        if (0 != z.edit(ref check_s, z.program_o.now_o.check2_s))
             return 9;
         // リスト作成
-        if ("" != s_s || "START" == z.program_o.now_kind_s)
+        if ("" != check_s || "START" == z.program_o.now_kind_s)
         {
             // An offset of 2 means data_a holds key and value pairs side by side, so item n starts
             // at element n * offset. An offset of 1 means keys only.
             offset = 2;     // key: value
-            if (0 == z.equal_left("SELECT ", s_s))
+            if (0 == z.equal_left("SELECT ", check_s))
             {
 
-                if (0 != z.sql_o.sql_usr(data_a, s_s, z.inp_out_s))
+                if (0 != z.sql_o.sql_usr(data_a, check_s, z.inp_out_s))
                     return 9;
                 // A query with no rows still gets one "\0" placeholder row. This keeps the later
                 // loops aligned, and the placeholder is left out of the visible items.
@@ -273,16 +273,16 @@ public class ic_listbox : System.Windows.Forms.Form
         }
         else
         {
-            if (0 != z.edit(ref s_s, z.program_o.now_o.check1_s))
+            if (0 != z.edit(ref check_s, z.program_o.now_o.check1_s))
                 return 9;
-            if ("" == s_s)
+            if ("" == check_s)
                 return 1;       // 初回リストボックス
             // A check1_s containing '(' is a range rule, not a list. The closing "}" is added so
             // check_word always finds an end marker. sw = 1 sends position() to check() instead of
             // a list lookup.
-            if (-1 != s_s.IndexOf('('))
+            if (-1 != check_s.IndexOf('('))
             {
-                check1_s = s_s + "}";
+                check1_s = check_s + "}";
                 sw = 1;
                 offset = 0;
                 return 1;
@@ -291,9 +291,9 @@ public class ic_listbox : System.Windows.Forms.Form
         }
         if (!sw_select)
         {
-            string[] ii_s = s_s.Split(',');
-            for (i = 0; ii_s.Length > i; i++)
-                data_a.Add(ii_s[i]);
+            string[] item_sx = check_s.Split(',');
+            for (i = 0; item_sx.Length > i; i++)
+                data_a.Add(item_sx[i]);
         }
         // カラム最大長
         for (a = i = 0; data_a.Count > a; a++)
@@ -322,17 +322,17 @@ public class ic_listbox : System.Windows.Forms.Form
         // More than 21 items are shown as 22 rows, and the width grows by two character widths.
         if (21 < a)
         {
-            col = 22;
+            row_cnt = 22;
             xl += z.x_font * 2;
         }
-        else col = a;
+        else row_cnt = a;
         y = z.y_font;
-        yl = z.y_font * col;
+        yl = z.y_font * row_cnt;
         // The list is placed at the right edge of the screen unless the field sits near the right
         // and close to the top, in which case it is placed at the left.
         if (z.X_MAX - length_max > column
                 - z.program_o.scroll_y_offset
-            || col + 3 < line)
+            || row_cnt + 3 < line)
             x = z.x_font * z.X_MAX - xl;
         else
             x = 0;
@@ -541,30 +541,30 @@ public class ic_data
     }
     // *************************** doubtway_sv_handle に合致させる引数
     public ic_data(
-        string i_s,
+        string i_name_s,
         ic_z i_z)
     {
         init(i_z);
         // Names are kept in upper case, so lookups by name do not depend on case.
-        name_s = i_s.ToUpper();
+        name_s = i_name_s.ToUpper();
     }
     // ******************************************** 初期 値セット
     public ic_data(
-        string i_1_s,
-        string i_2_s,
-        string i_s,
+        string i_name_s,
+        string i_data_s,
+        string i_type1_s,
         ic_z i_z)
     {
         init(i_z);
-        name_s = i_1_s.ToUpper();
-        data_s = i_2_s;
-        type1_s = "" == i_s ? " " : i_s;
+        name_s = i_name_s.ToUpper();
+        data_s = i_data_s;
+        type1_s = "" == i_type1_s ? " " : i_type1_s;
     }
     // ********************* doubtway_sv_handle に合致させる引数
     public ic_data(
-        string i_1_s,
-        string i_2_s,
-        string i_s,
+        string i_name_s,
+        string i_data_s,
+        string i_type1_s,
         int i_line,
         int i_column,
         int i_length0,
@@ -573,9 +573,9 @@ public class ic_data
         ic_z i_z)
     {
         init(i_z);
-        name_s = i_1_s.ToUpper();
-        data_s = i_2_s;
-        type1_s = "" == i_s ? " " : i_s;
+        name_s = i_name_s.ToUpper();
+        data_s = i_data_s;
+        type1_s = "" == i_type1_s ? " " : i_type1_s;
         line = i_line;
         column = i_column;
         length0 = i_length0;
