@@ -33,10 +33,10 @@ public static class ic_format
           // A field with no width fills the rest of the line, or a whole line when the rest is not
           // wider than its title.
           if (0 == w_data_o.length0)
-              w_data_o.length0 = w_data_o.length1 = 81 - column > title_length ? 81 - column : 80;
+              w_data_o.length0 = w_data_o.length1 = 81 - column > title_length ? 81 - column : z.X_MAX;
           width = title_length > w_data_o.length0 ? title_length : w_data_o.length0;
           // The page starts a new title line when the field would pass column 80.
-          if (1 == sw_page && 1 < column && 80 < column + width - 1)
+          if (1 == sw_page && 1 < column && z.X_MAX < column + width - 1)
             { line += 2;
               column = 1;
             }

@@ -24,7 +24,7 @@ ic_paint
 	on_paint	(ic_z i_z, 
 		ref float old_xx, ref float old_yy, ref float old_x, float end_x,
 		Graphics i_g, int i_printer,float i_xx, float i_yy, Font i_font_o,
-		float i_left, float i_top,float i_rigth)
+		float i_left, float i_top,float i_right)
 		{
 		if (null == i_font_o) i_font_o = font_o;
 
@@ -58,8 +58,8 @@ ic_paint
 				wlength = end_x - old_x;
 				// When printing, the fill is clipped so it never runs past the right margin.
 				if(1 == i_printer)
-					if(wlength + wx > i_rigth) 
-						wlength = i_rigth - wx;
+					if(wlength + wx > i_right) 
+						wlength = i_right - wx;
 
 				try	{
 					i_g.FillRectangle(
@@ -81,8 +81,8 @@ if( 1 <= (wlength = i_xx * (j - 1) - 1 - old_x))
 				wx = old_x + i_left;
 
 				if(1 == i_printer)
-					if(wlength + wx > i_rigth) 
-						wlength = i_rigth - wx;
+					if(wlength + wx > i_right) 
+						wlength = i_right - wx;
 
 				try	{
 					i_g.FillRectangle(
@@ -101,8 +101,8 @@ if( 1 <= (wlength = i_xx * (j - 1) - 1 - old_x))
 		wlength = i_xx * (length + 1) -1;
 
 		if(1 == i_printer)
-			if(wlength + wx > i_rigth) 
-				wlength = i_rigth - wx;
+			if(wlength + wx > i_right) 
+				wlength = i_right - wx;
 		
 
 

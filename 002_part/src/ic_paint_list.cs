@@ -19,7 +19,7 @@ ic_paint_list
 	on_paint	(ic_z i_z,
 		Graphics i_g,int i_printer,
 		float i_xx, float i_yy, Font i_font_o,
-		float i_left, float i_top,float i_rigth)
+		float i_left, float i_top,float i_right)
 		{
 		float
 		old_xx		= 0,
@@ -37,7 +37,7 @@ ic_paint_list
 			((ic_paint)paint_a[i]).on_paint(i_z,
 				ref old_xx, ref old_yy, ref old_x, end_x,
 				i_g, i_printer, i_xx, i_yy, i_font_o,
-				i_left, i_top, i_rigth);
+				i_left, i_top, i_right);
 		// On screen only, the rest of the last row and any rows below it, up to form_y_max, are
 		// cleared to the back color.
 		while(0 == i_printer && old_yy <= i_z.program_o.form_y_max)

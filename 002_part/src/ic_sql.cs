@@ -445,8 +445,8 @@ public class ic_sql
     }
 
   // a SELECT of a table of this database: TEXT TABLE [ALIAS] [WHERE CONDITION]
-  public string link_set(string i_1_s, string i_2_s, string i_3_s, string i_4_s)
-    { return i_1_s + " " + i_2_s + ("" == i_3_s ? "" : " " + i_3_s)
-           + ("" == i_4_s.Trim() ? "" : " WHERE " + i_4_s);
+  public string link_set(string i_text_s, string i_table_s, string i_alias_s, string i_where_s)
+    { return i_text_s + " " + i_table_s + ("" == i_alias_s ? "" : " " + i_alias_s)
+           + ("" == i_where_s.Trim() ? "" : " WHERE " + i_where_s);
     }
 }
