@@ -56,7 +56,7 @@ public class ic_keyboard {
 			z.text_renderer(z.graphics_o, s, data_o.font_o, Color.Black, x_text, y, w + 2, h);
 		} catch (Exception) {return;}
 
-		Clipboard.SetDataObject(s, true);//#2.7
+		Clipboard.SetDataObject(s, true);
 	}
 
 	public void ctrl_c() {
@@ -83,7 +83,7 @@ public class ic_keyboard {
 			// Control characters below space are fed in as '?'. Feeding stops at the first key
 			// that does not return 2, so a field that fills up or rejects a character keeps only
 			// the text accepted so far.
-			if (2 != key_press(' ' > cc ? '?' : cc)) break;//#F1.0
+			if (2 != key_press(' ' > cc ? '?' : cc)) break;
 		}
 		w_a = new ArrayList(key_a);
 		if (1 == i_sw) {
@@ -112,7 +112,7 @@ public class ic_keyboard {
 		s = z.to_string(w_a);
 		// Length is measured in display columns, where full-width characters count as 2, against
 		// length0.
-		if (z.form_length(s) > data_o.length0) return 1;//#SS1.0 V1600-52
+		if (z.form_length(s) > data_o.length0) return 1;
 		if (z.equal(type_s, "-", "+")) {
 			if ("" == s) {
 				return 0;
@@ -157,7 +157,7 @@ public class ic_keyboard {
 
 		// A high surrogate is held back and the call returns 2 without touching the buffer; the
 		// next key completes the pair and both units are inserted together.
-		if (0 == sw_surrogate)//#GC1.0
+		if (0 == sw_surrogate)
 		if (z.SURROGATE == kind_i) {
 			surrogate_c = i_c;
 			sw_surrogate = 1;
@@ -189,7 +189,7 @@ public class ic_keyboard {
 			if (z.UNION == kind_i) {
 				// A combining character cannot start the field, because it needs a base character
 				// before it.
-				if (0 == unicode_new) goto L1;//#WW
+				if (0 == unicode_new) goto L1;
 				int ii;
 				if (unicode_new >= w_a.Count) w_a.Add(i_c);
 				else {
@@ -234,7 +234,7 @@ public class ic_keyboard {
 				for (; ; ) {
 					if (unicode_w + 1 >= w_a.Count) {
 						kind_i_next = -1;
-						break;//#2.0
+						break;
 					}
 					kind_i_next = z.kind_code((char)w_a[unicode_w + 1]);
 					// Combining marks after the overwritten character belong to it, so they are
@@ -349,7 +349,7 @@ public class ic_keyboard {
 		} else if ('!' == i_type_c) {
 			goto L1;//any char in
 		} else if (z.HALF == z.kind_code(o_c)) {
-			if ('J' == i_type_c) return 1;//#2.0
+			if ('J' == i_type_c) return 1;
 		} else if (z.KANA == z.kind_code(o_c)) {
 			if ('K' == i_data_o.type2_c) goto L1;//Host ident
 			return 1;
@@ -357,7 +357,7 @@ public class ic_keyboard {
 			if ('J' == i_type_c) goto L1;
 			if ("EN" != z.lang_s) {
 				if (0 == z.find_char(i_type_c, "*/")) goto L1;
-				if (z.FULL == z.kind_code(o_c))//SS1.1
+				if (z.FULL == z.kind_code(o_c))
 					if (0 == z.find_char(i_type_c, "N:")) goto L1;
 			}
 			return 1;
@@ -385,7 +385,7 @@ public class ic_keyboard {
 				if ('+' == i_type_c) return 1;
 				if ('F' == i_type_c) goto L1;
 			}
-			if ('E' == Char.ToUpper(o_c) || '+' == o_c)//free format #KH1.0
+			if ('E' == Char.ToUpper(o_c) || '+' == o_c)//free format
 				if ('F' == i_type_c) goto L1;
 			if (0 == z.find_char(i_type_c, "+-F")) return 1;
 			if (char.IsLetter(o_c)) {
@@ -434,7 +434,7 @@ public class ic_keyboard {
 					form -= z.form_length((char)key_a[unicode]);
 					// When the caret steps back onto a surrogate, it moves back once more so the
 					// pair is deleted as one unit.
-					if (Char.IsSurrogate((char)key_a[unicode]))//#SS1.0
+					if (Char.IsSurrogate((char)key_a[unicode]))
 						if (0 < unicode) unicode--;
 					goto case Keys.Delete;
 				}
@@ -454,7 +454,7 @@ public class ic_keyboard {
 			case Keys.Left:
 				if (0 == unicode) goto L1;
 				unicode--;
-				if (Char.IsSurrogate((char)key_a[unicode]))//#SS1.0
+				if (Char.IsSurrogate((char)key_a[unicode]))
 					if (0 < unicode) unicode--;
 				while (0 < unicode && z.UNION == z.kind_code((char)key_a[unicode])) unicode--;
 				form -= z.form_length((char)key_a[unicode]);
@@ -468,7 +468,7 @@ public class ic_keyboard {
 					key_copy_start = unicode;
 					key_copy_form = form;
 				}
-				if (Char.IsSurrogate((char)key_a[unicode])) unicode++;//#SS1.0
+				if (Char.IsSurrogate((char)key_a[unicode])) unicode++;
 				form += form_old;
 				unicode++;
 				while (unicode < key_a.Count && z.UNION == z.kind_code((char)key_a[unicode])) unicode++;
@@ -484,7 +484,7 @@ public class ic_keyboard {
 					if (unicode == 0 && w_a.Count > 1 && ('_' == (char)w_a[1] || Char.IsDigit((char)w_a[1]))) break;
 				if (!i_control_b) {
 					w_a = new ArrayList(key_a);
-					if (Char.IsSurrogate((char)w_a[unicode])) w_a.RemoveAt(unicode);//#SS1.0
+					if (Char.IsSurrogate((char)w_a[unicode])) w_a.RemoveAt(unicode);
 					w_a.RemoveAt(unicode);
 					while (unicode < w_a.Count && z.UNION == z.kind_code((char)w_a[unicode])) w_a.RemoveAt(unicode);
 					form_length -= form_old;
@@ -500,7 +500,7 @@ public class ic_keyboard {
 				break;
 			case Keys.Next:
 				break;
-			case Keys.Prior: break;//#SS3.0
+			case Keys.Prior: break;
 			case Keys.Up: goto L1;
 			case Keys.Home:
 				if ("START" == z.program_o.now_kind_s) goto L1;
@@ -518,7 +518,7 @@ public class ic_keyboard {
 				form = z.form_length(z.to_string(key_a), unicode);
 				// End puts the caret after the last character only if that still fits within
 				// length0; otherwise it rests on the last character.
-				if (form + z.form_length((char)key_a[unicode]) < data_o.length0) {//#2.0
+				if (form + z.form_length((char)key_a[unicode]) < data_o.length0) {
 					form += z.form_length((char)key_a[unicode]);
 					unicode++;
 				}
@@ -546,7 +546,7 @@ public class ic_keyboard {
 
 	void keyboard_ok() {
 		data_o.data_s = z.to_string(w_a);
-		caret(0);//#AA1.0
+		caret(0);
 		z.sw_keyboard = 0;
 	}
 
@@ -687,7 +687,7 @@ public class ic_keyboard {
 		for (ii = 0; 8 > ii; ii++)
 			if (i_a.Count > ii) i_a[ii] = today_c8[ii];
 			else i_a.Add(today_c8[ii]);
-		if (z.equal(type_s, "E", "T")) {//#V  1409 checkt time #Y
+		if (z.equal(type_s, "E", "T")) {
 			// The hour, at offsets 8 and 9, must be 23 or less; the minutes and seconds must start
 			// with a digit of 5 or less.
 			if (8 < i_a.Count && '2' < (char)i_a[8]) return 1;
@@ -702,7 +702,7 @@ public class ic_keyboard {
 		if (0 != z.sw_keyboard || 0 != z.sw_on_keyboard) {
 			caret();
 			z.sw_on_keyboard = 0;
-			z.sw_keyboard    = 1;//#AR1.0
+			z.sw_keyboard    = 1;
 		}
 	}
 
@@ -718,10 +718,10 @@ public class ic_keyboard {
 		string lc_s;
 		int kk = column + form;
 		int mm = line;
-		if (0 != z.program_o.scroll_set(ref kk, ref mm)) return;//#FF1.0
+		if (0 != z.program_o.scroll_set(ref kk, ref mm)) return;
 		if (key_a.Count > unicode) {
 			lc_s = "" + (char)key_a[unicode];
-			if (Char.IsSurrogate((char)key_a[unicode]) && key_a.Count > unicode + 1)//#SS3.0
+			if (Char.IsSurrogate((char)key_a[unicode]) && key_a.Count > unicode + 1)
 				lc_s += (char)key_a[unicode + 1];
 			else {
 				for (int ii = unicode + 1; ii < key_a.Count; ii++) {
@@ -814,7 +814,7 @@ public class ic_keyboard {
 		}
 		w_a = new ArrayList(key_a);
 		if (0 == i_sw_caret_keep) {
-			form_length = z.form_length(i_s);//#2.3
+			form_length = z.form_length(i_s);
 			unicode = i_unicode;
 			if (0 == unicode) form = 0;
 			else form = z.form_length(i_s, unicode);
